@@ -36,7 +36,7 @@ public class AchievementConstData
     }
 
     // 檢查成就是否完成
-    public bool Check(AchievementPlayerData player)
+    public bool Check(AchievementPlayerData player = null)
     {
         if (m_Condition == null)
         {
@@ -60,7 +60,7 @@ public class AchievementConstData
     }
 
     // 取得進度成績
-    public int GetCurProgress(AchievementPlayerData player)
+    public int GetCurProgress(AchievementPlayerData player = null)
     {
         // A locked achievement (prerequisites unmet) always reports zero progress.
         if (!CheckPreAchievement(player))
@@ -71,7 +71,7 @@ public class AchievementConstData
     }
 
     // 檢查前置成就與前置任務是否完成以開啟此成就
-    public bool CheckPreAchievement(AchievementPlayerData player)
+    public bool CheckPreAchievement(AchievementPlayerData player = null)
     {
         // A pre-mission counts as done only when it has a log entry with a non-zero counter.
         if (m_Const.n_PRE_MISSION != 0)

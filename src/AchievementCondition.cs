@@ -150,7 +150,7 @@ public class AchievementCondition_Effort_GadgetMature : AchievementCondition
             }
         }
 
-        return 0;
+        return cur_progress;
     }
 }
 

@@ -73,7 +73,7 @@ public class FXCoutroller : MonoBehaviour {
 	/// Returns null only when there is no FXRoot. If the prefab fails to load, an empty controller
 	/// is still returned and it is destroyed on its first Update.
 	/// </summary>
-	public static FXCoutroller CreateFX( string name, GameObject ref_obj )
+	public static FXCoutroller CreateFX( string name, GameObject ref_obj = null )
 	{
 		if( FXRoot.ms_Instance == null ) return null;
 

@@ -16,6 +16,11 @@ public class ItemModule : GlobalModuleBase<ItemModule>
         _Morale,
     }
 
+    public enum EUIString
+    {
+        NEED_MONEY = 50002,
+    }
+
     public System.Action m_OnUpdatePlayerInfo;
 
     TextArray m_kTextArray = new TextArray(",", ";");
@@ -193,6 +198,14 @@ public class ItemModule : GlobalModuleBase<ItemModule>
     /// </summary>
     public class GadgetData
     {
+        public enum EStatus
+        {
+            Normal = 0,
+            Gold = 1,
+            Minus = 2,
+            Dead = 3,
+        }
+
         public int m_ID;
         public string m_Place;
         public int m_TapCounter;

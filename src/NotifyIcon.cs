@@ -251,7 +251,7 @@ public class NotifyIcon : MonoBehaviour
 		foreach (var pair in item.m_GadgetConstPool)
 		{
 			// 已經解鎖過，則略過
-			if (pair.Value.m_Flag.CheckByBit((int)ItemModule.GADGET_Flag.IS_UNLOCKED))
+			if (pair.Value.m_Flag.CheckByBit((int)ItemModule.GADGET_EX._FLAG._ShopHide))
 				continue;
 			
 			// 跳過已購買

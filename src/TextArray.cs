@@ -113,7 +113,7 @@ public class TextArray
 	}
 
 
-	public string GetString( int col, int row, string default_value = "" )
+	public string GetString( int col, int row = 0, string default_value = "" )
 	{
 		// Only upper bounds are checked, so col and row must not be negative.
 		if ( textArray == null || row >= textArray.Length || textArray[row] == null || col >= textArray[row].Length || textArray[row][col] == null ){
@@ -122,7 +122,7 @@ public class TextArray
 		return textArray[row][col] ;
 	}
 
-	public int GetInt( int col, int row, int default_value = 0 )
+	public int GetInt( int col, int row = 0, int default_value = 0 )
 	{
 		string s = GetString( col, row ) ;
 		if ( string.IsNullOrEmpty( s ) ){

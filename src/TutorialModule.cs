@@ -36,7 +36,7 @@ public class TutorialModule : GlobalModuleBase<TutorialModule>
     /// Opens the tutorial panel only if the name is not logged; the caller's action is handed to
     /// the panel for when it exits.
     /// </summary>
-    public bool CheckOpenTutorial(string name, Action action)
+    public bool CheckOpenTutorial(string name, Action action = null)
     {
         if (CheckTutorialLog(name))
         {
