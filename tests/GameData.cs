@@ -19,7 +19,7 @@ public static class GameData
         {
             return;
         }
-        PlayerPrefs.FilePath = Path.GetTempFileName();
+        PlayerPrefs.FilePath = Boot.NewPrefs();
         var routine = ConstDataTool.ReadDataStreaming("pcz/", Config.COMMON_DATA_NAMES, () => ms_Loaded = true);
         while (routine.MoveNext())
         {

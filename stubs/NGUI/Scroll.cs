@@ -20,8 +20,29 @@ public class UIScrollView : MonoBehaviour
         transform.localPosition = Vector3.zero;
     }
 
+    // Keeps the content's children from scrolling past the view's origin: the scroll offset stays
+    // between minus the farthest child and zero, on each axis.
     public void RestrictWithinBounds(bool instant)
     {
+        float minX = 0, minY = 0, maxX = 0, maxY = 0;
+        foreach (UIGrid grid in GetComponentsInChildren<UIGrid>())
+        {
+            foreach (Transform t in grid.GetChildList())
+            {
+                Vector3 p = t.localPosition + grid.transform.localPosition;
+                minX = p.x < minX ? p.x : minX;
+                maxX = p.x > maxX ? p.x : maxX;
+                minY = p.y < minY ? p.y : minY;
+                maxY = p.y > maxY ? p.y : maxY;
+            }
+        }
+        Vector3 pos = transform.localPosition;
+        pos.x = pos.x > -minX ? -minX : pos.x < -maxX ? -maxX : pos.x;
+        pos.y = pos.y > -minY ? -minY : pos.y < -maxY ? -maxY : pos.y;
+        if (pos != transform.localPosition)
+        {
+            SpringPanel.Begin(gameObject, pos, 13f);
+        }
     }
 }
 
@@ -34,6 +55,7 @@ public class UIScrollBar : UIProgressBar
 {
 }
 
+/// <summary>Moves its object to the target over a few frames, then calls onFinished.</summary>
 public class SpringPanel : MonoBehaviour
 {
     public delegate void OnFinished();
@@ -54,6 +76,29 @@ public class SpringPanel : MonoBehaviour
         sp.onFinished = null;
         sp.enabled = true;
         return sp;
+    }
+
+    void Update()
+    {
+        Vector3 before = transform.localPosition;
+        float k = 1f - (float)System.Math.Exp(-strength * Time.deltaTime);
+        Vector3 after = before + (target - before) * k;
+        Vector3 left = target - after;
+        if (left.x * left.x + left.y * left.y + left.z * left.z < 0.01f)
+        {
+            after = target;
+            enabled = false;
+        }
+        transform.localPosition = after;
+        UIPanel panel = GetComponent<UIPanel>();
+        if (panel != null)
+        {
+            panel.clipOffset = panel.clipOffset - (Vector2)(after - before);
+        }
+        if (!enabled && onFinished != null)
+        {
+            onFinished();
+        }
     }
 }
 

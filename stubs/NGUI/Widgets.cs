@@ -107,8 +107,7 @@ public class UIToggle : UIWidgetContainer
     public int group;
     public Validate validator;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    [SerializeField]
-    bool startsActive;
+    public bool startsActive;
     bool mIsActive;
     bool mStarted;
 
