@@ -15,8 +15,8 @@ public static class Host
     public static readonly Dictionary<string, string[]> Levels = new Dictionary<string, string[]>
     {
         { "boot", new[] { "GameManager", "UIRoot" } },
-        { "new_01", new[] { "UIRoot" } },
-        { "new_02", new[] { "UIRoot" } },
+        { "new_01", new[] { "new_01" } },
+        { "new_02", new[] { "new_02" } },
     };
 
     public static void Main(string[] args)
@@ -58,16 +58,28 @@ public static class Host
     /// <summary>Runs one typed command, then a frame; false on quit.</summary>
     public static bool Run(string line, TextWriter output)
     {
-        string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
         {
             return true;
         }
-        GameObject target = words.Length > 1 ? Find(words[1]) : null;
-        if (words.Length > 1 && target == null && words[0] != "wait")
+        // A path may hold spaces ("UI Root/..."): the longest start of the rest that names an
+        // object is the path, and what follows it is the text.
+        GameObject target = null;
+        string text = "";
+        if (words.Length > 1 && words[0] != "wait")
         {
-            output.WriteLine("not found: " + words[1]);
-            return true;
+            string rest = words[1];
+            for (int end = rest.Length; end > 0 && target == null; end = rest.LastIndexOf(' ', end - 1))
+            {
+                target = Find(rest.Substring(0, end));
+                text = end < rest.Length ? rest.Substring(end + 1) : "";
+            }
+            if (target == null)
+            {
+                output.WriteLine("not found: " + rest);
+                return true;
+            }
         }
         switch (words[0])
         {
@@ -77,6 +89,7 @@ public static class Host
                 Show(output);
                 break;
             case "click":
+                Input.PressMouse(Vector3.zero);
                 target.SendMessage("OnClick");
                 break;
             case "center":
@@ -85,7 +98,7 @@ public static class Host
                 break;
             case "type":
                 UIInput input = target.GetComponent<UIInput>();
-                input.text = words.Length > 2 ? words[2] : "";
+                input.text = text;
                 input.Submit();
                 break;
             case "escape":
@@ -102,18 +115,61 @@ public static class Host
         return true;
     }
 
-    /// <summary>An active object by its full path from a root, e.g. "UI Root/Panel_Main/Exit".</summary>
+    /// <summary>
+    /// An active object by its full path from a root, e.g. "UI Root/Panel_Main/Exit"; "Name[k]"
+    /// is the k-th (from 0) of the siblings of that name, as `show` prints it.
+    /// </summary>
     public static GameObject Find(string path)
     {
         foreach (GameObject root in Runtime.RootObjects)
         {
-            Transform t = path == root.name ? root.transform : path.StartsWith(root.name + "/") ? root.transform.Find(path.Substring(root.name.Length + 1)) : null;
+            if (path != root.name && !path.StartsWith(root.name + "/"))
+            {
+                continue;
+            }
+            Transform t = root.transform;
+            string rest = path == root.name ? "" : path.Substring(root.name.Length + 1);
+            foreach (string part in rest.Split('/', StringSplitOptions.RemoveEmptyEntries))
+            {
+                t = Child(t, part);
+                if (t == null)
+                {
+                    break;
+                }
+            }
             if (t != null && t.gameObject.activeInHierarchy)
             {
                 return t.gameObject;
             }
         }
         return null;
+    }
+
+    static Transform Child(Transform parent, string part)
+    {
+        foreach (Transform child in parent)
+        {
+            if (ShownName(parent, child) == part)
+            {
+                return child;
+            }
+        }
+        return null;
+    }
+
+    // The name, with "[k]" for the k-th (k > 0) of the active siblings that share it.
+    static string ShownName(Transform parent, Transform child)
+    {
+        int k = 0;
+        foreach (Transform other in parent)
+        {
+            if (other == child)
+            {
+                break;
+            }
+            k += other.name == child.name && other.gameObject.activeSelf ? 1 : 0;
+        }
+        return k == 0 ? child.name : child.name + "[" + k + "]";
     }
 
     public static void Show(TextWriter output)
@@ -155,7 +211,7 @@ public static class Host
         {
             if (child.gameObject.activeSelf)
             {
-                Show(child, path + "/" + child.name, output);
+                Show(child, path + "/" + ShownName(t, child), output);
             }
         }
     }

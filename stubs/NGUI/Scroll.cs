@@ -102,6 +102,7 @@ public class SpringPanel : MonoBehaviour
     }
 }
 
+/// <summary>Centres its scroll view on a child (what a drag ends in), then calls onCenter.</summary>
 public class UICenterOnChild : MonoBehaviour
 {
     public delegate void OnCenterCallback(GameObject centeredObject);
@@ -116,6 +117,13 @@ public class UICenterOnChild : MonoBehaviour
 
     public void CenterOn(Transform target)
     {
+        UIScrollView view = GetComponentInParent<UIScrollView>();
+        if (view != null)
+        {
+            // The child's place in the view's frame goes to the view's origin.
+            Vector3 offset = target.localPosition + transform.localPosition;
+            SpringPanel.Begin(view.gameObject, offset * -1f, 8f);
+        }
         mCenteredObject = target.gameObject;
         if (onCenter != null)
         {
@@ -124,11 +132,23 @@ public class UICenterOnChild : MonoBehaviour
     }
 }
 
+/// <summary>Lays its children out one itemSize apart, top down, in their current order.</summary>
 public class UIWrapContent : MonoBehaviour
 {
     public int itemSize = 100;
 
     public void SortBasedOnScrollMovement()
     {
+        var list = new System.Collections.Generic.List<Transform>();
+        foreach (Transform t in transform)
+        {
+            list.Add(t);
+        }
+        // A stable sort: equal places keep their child order.
+        list = new System.Collections.Generic.List<Transform>(System.Linq.Enumerable.OrderByDescending(list, t => t.localPosition.y));
+        for (int i = 0; i < list.Count; i++)
+        {
+            list[i].localPosition = new Vector3(0, -i * itemSize, 0);
+        }
     }
 }

@@ -56,9 +56,15 @@ public class UIRoot : MonoBehaviour
 {
 }
 
+/// <summary>The camera of the UI events: the last UI camera to wake.</summary>
 public class UICamera : MonoBehaviour
 {
     public static Camera currentCamera;
+
+    void Awake()
+    {
+        currentCamera = GetComponent<Camera>();
+    }
 }
 
 public class UIButtonColor : UIWidgetContainer
@@ -87,8 +93,25 @@ public class UIWidgetContainer : MonoBehaviour
 public class UIButton : UIButtonColor
 {
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public string normalSprite = "";
     public bool isEnabled = true;
+
+    /// <summary>The sprite of the button's UISprite.</summary>
+    public string normalSprite
+    {
+        get
+        {
+            UISprite sprite = GetComponent<UISprite>();
+            return sprite != null ? sprite.spriteName : "";
+        }
+        set
+        {
+            UISprite sprite = GetComponent<UISprite>();
+            if (sprite != null)
+            {
+                sprite.spriteName = value;
+            }
+        }
+    }
 
     void OnClick()
     {
@@ -176,9 +199,16 @@ public class UIToggle : UIWidgetContainer
     }
 }
 
-/// <summary>Lays out its active children in a row (cellWidth) or column (cellHeight).</summary>
+/// <summary>Lays out its active children in rows (Horizontal) or columns (Vertical), maxPerLine to a line.</summary>
 public class UIGrid : UIWidgetContainer
 {
+    public enum Arrangement
+    {
+        Horizontal,
+        Vertical,
+    }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
     public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
@@ -208,8 +238,10 @@ public class UIGrid : UIWidgetContainer
         List<Transform> list = GetChildList();
         for (int i = 0; i < list.Count; i++)
         {
-            int x = maxPerLine > 0 ? i % maxPerLine : i;
-            int y = maxPerLine > 0 ? i / maxPerLine : 0;
+            int along = maxPerLine > 0 ? i % maxPerLine : i;
+            int across = maxPerLine > 0 ? i / maxPerLine : 0;
+            int x = arrangement == Arrangement.Horizontal ? along : across;
+            int y = arrangement == Arrangement.Horizontal ? across : along;
             list[i].localPosition = new Vector3(x * cellWidth, -y * cellHeight, 0);
         }
     }
