@@ -193,6 +193,10 @@ public static class Host
         if (label != null)
         {
             line.Append(" label=\"" + label.text.Replace("\n", "\\n") + "\"");
+            if (label.color != Color.white)
+            {
+                line.Append(string.Format(CultureInfo.InvariantCulture, " color={0:0.##},{1:0.##},{2:0.##}", label.color.r, label.color.g, label.color.b));
+            }
         }
         if (sprite != null && sprite.spriteName != "")
         {
@@ -205,6 +209,11 @@ public static class Host
         if (toggle != null)
         {
             line.Append(toggle.value ? " toggle=on" : " toggle=off");
+        }
+        UIPlaySound sound = t.GetComponent<UIPlaySound>();
+        if (sound != null && !sound.enabled)
+        {
+            line.Append(" sound=off");
         }
         output.WriteLine(line);
         foreach (Transform child in t)

@@ -10,6 +10,23 @@ public class UIScrollView : MonoBehaviour
     // The project's NGUI carried this extra field for the number wheels.
     public float m_BrakePower;
 
+    // Momentum moves the view each frame and dies away while nothing drags it.
+    void LateUpdate()
+    {
+        if (isDragging || currentMomentum == Vector3.zero)
+        {
+            return;
+        }
+        transform.localPosition = transform.localPosition + currentMomentum;
+        UIPanel panel = GetComponent<UIPanel>();
+        if (panel != null)
+        {
+            panel.clipOffset = panel.clipOffset - (Vector2)currentMomentum;
+        }
+        float keep = 1f - 9f * Time.deltaTime;
+        currentMomentum = keep > 0 ? currentMomentum * keep : Vector3.zero;
+    }
+
     public void ResetPosition()
     {
         UIPanel panel = GetComponent<UIPanel>();

@@ -122,12 +122,16 @@ public class UIButton : UIButtonColor
     }
 }
 
-/// <summary>A value set goes through the validator; turning one on turns off the others of its group.</summary>
+/// <summary>
+/// A value set goes through the validator; turning one on turns off the others of its group, and
+/// the one that is on stays on unless optionCanBeNone.
+/// </summary>
 public class UIToggle : UIWidgetContainer
 {
     public delegate bool Validate(bool choice);
 
     public int group;
+    public bool optionCanBeNone;
     public Validate validator;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public bool startsActive;
@@ -137,7 +141,17 @@ public class UIToggle : UIWidgetContainer
     public bool value
     {
         get { return mStarted ? mIsActive : startsActive; }
-        set { Set(value); }
+        set
+        {
+            if (!mStarted)
+            {
+                startsActive = value;
+            }
+            else if (group == 0 || value || optionCanBeNone)
+            {
+                Set(value);
+            }
+        }
     }
 
     void Start()
@@ -151,7 +165,10 @@ public class UIToggle : UIWidgetContainer
 
     void OnClick()
     {
-        value = !value;
+        if (enabled)
+        {
+            value = !value;
+        }
     }
 
     public void Set(bool state)
@@ -163,15 +180,15 @@ public class UIToggle : UIWidgetContainer
         if (!mStarted)
         {
             mStarted = true;
+            mIsActive = startsActive;
         }
         if (state && group != 0)
         {
             foreach (UIToggle other in FindObjectsOfGroup(group))
             {
-                if (other != this && other.value)
+                if (other != this)
                 {
-                    other.mIsActive = false;
-                    EventDelegate.Execute(other.onChange);
+                    other.Set(false);
                 }
             }
         }
