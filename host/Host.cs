@@ -63,6 +63,8 @@ public static class Host
         {
             return true;
         }
+        // Input reaches a level after its objects have started, as in the player's frame.
+        Runtime.CallStarts();
         // A path may hold spaces ("UI Root/..."): the longest start of the rest that names an
         // object is the path, and what follows it is the text.
         GameObject target = null;

@@ -219,13 +219,18 @@ public class TimeModule : GlobalModuleBase<TimeModule>
 
         // 跨天檢查
         bool bPassDay = (iStart > iEnd);
-        // When start is later than end the window crosses midnight: the end and a wrapped break
-        // move into the next day (+86400), and early-morning times count as part of the previous
-        // day.
+        // When start is later than end the window crosses midnight: the end and a break that
+        // wraps or lies after midnight move into the next day (+86400), and early-morning times
+        // count as part of the previous day.
         if (bPassDay)
         {
             if (iSleepEnd < iSleepStart)
             {
+                iSleepEnd += 3600 * 24;
+            }
+            else if (iSleepStart < iStart)
+            {
+                iSleepStart += 3600 * 24;
                 iSleepEnd += 3600 * 24;
             }
 
@@ -528,6 +533,11 @@ public class TimeModule : GlobalModuleBase<TimeModule>
         {
             if (iSleepEnd < iSleepStart)
             {
+                iSleepEnd += 3600 * 24;
+            }
+            else if (iSleepStart < iStart)
+            {
+                iSleepStart += 3600 * 24;
                 iSleepEnd += 3600 * 24;
             }
 

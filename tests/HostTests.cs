@@ -62,10 +62,12 @@ public class HostTests
 
     static void PenaltyAtBoot(string prefs)
     {
-        // Every day, alarms each hour from 01:00 to 23:00, the last action three hours ago.
+        // Every day, alarms each hour from 01:00 to 23:00, the last action at half past, some
+        // three hours ago. An alarm whose prompt (ms_WaitCheckTime) is still open is not missed.
         PlayerPrefs.FilePath = prefs;
         DateTime now = DateTime.Now;
         DateTime last = now.AddHours(-3);
+        last = last.AddMinutes(30 - last.Minute);
         PlayerPrefs.SetInt("WeekDays", 127);
         PlayerPrefs.SetInt("DayTimeData0", 0);
         PlayerPrefs.SetInt("DayTimeData1", 86340);
@@ -75,7 +77,7 @@ public class HostTests
         PlayerPrefs.SetString("PreDataTime", last.ToString());
         PlayerPrefs.Save();
         int missed = 0;
-        for (DateTime t = new DateTime(last.Year, last.Month, last.Day, last.Hour, 0, 0).AddHours(1); t <= now; t = t.AddHours(1))
+        for (DateTime t = new DateTime(last.Year, last.Month, last.Day, last.Hour, 0, 0).AddHours(1); t.AddSeconds(Panel_CheckToAction.ms_WaitCheckTime) <= now; t = t.AddHours(1))
         {
             missed += t.Hour != 0 ? 1 : 0;
         }

@@ -14,6 +14,13 @@ public static class Play
     /// </summary>
     public static void Returning(string gadgetPool = "", int money = 0, int gems = 0)
     {
+        Prefs(gadgetPool, money, gems);
+        Host.Boot();
+    }
+
+    /// <summary>A returning player's saved state in a new prefs file, to add to before Host.Boot.</summary>
+    public static void Prefs(string gadgetPool = "", int money = 0, int gems = 0)
+    {
         PlayerPrefs.FilePath = Boot.NewPrefs();
         PlayerPrefs.SetString("TutorialLog", AllTutorials);
         PlayerPrefs.SetString("ItemPool", "");
@@ -21,7 +28,6 @@ public static class Play
         PlayerPrefs.SetInt("Money", money);
         PlayerPrefs.SetInt("Gem", gems);
         PlayerPrefs.Save();
-        Host.Boot();
     }
 
     /// <summary>Runs the commands one by one; what they printed.</summary>

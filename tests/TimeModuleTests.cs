@@ -58,6 +58,9 @@ public class TimeModuleTests
         // 22:00 to 04:00: Tuesday 01:10 belongs to Monday's window.
         Setup(2200, 400, 1230, 1330, 0, DayOfWeek.Monday);
         Assert.Equal(new DateTime(2024, 1, 2, 2, 0, 0), Next(new DateTime(2024, 1, 2, 1, 10, 0)));
+        // A rest after midnight, 01:00 to 02:00, is skipped too.
+        Setup(2200, 400, 100, 200, 0, DayOfWeek.Monday);
+        Assert.Equal(new DateTime(2024, 1, 2, 3, 0, 0), Next(new DateTime(2024, 1, 2, 0, 10, 0)));
 
         Setup(900, 1800, 1230, 1330, 0);
         DateTime none;

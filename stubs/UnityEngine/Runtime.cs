@@ -180,11 +180,9 @@ namespace UnityEngine
             return list;
         }
 
-        /// <summary>One frame: Start, Update, LateUpdate, coroutines, end of frame.</summary>
-        public static void Frame(float deltaTime)
+        /// <summary>Start for every live behaviour that has not had it: before a frame's updates and input.</summary>
+        public static void CallStarts()
         {
-            Time.deltaTime = deltaTime;
-            Time.realtimeSinceStartup += deltaTime;
             foreach (Behaviour b in LiveBehaviours())
             {
                 if (!b.m_Started && !b.m_Destroyed && b.gameObject.activeInHierarchy && b.enabled)
@@ -193,6 +191,14 @@ namespace UnityEngine
                     Invoke(b, "Start", null);
                 }
             }
+        }
+
+        /// <summary>One frame: Start, Update, LateUpdate, coroutines, end of frame.</summary>
+        public static void Frame(float deltaTime)
+        {
+            Time.deltaTime = deltaTime;
+            Time.realtimeSinceStartup += deltaTime;
+            CallStarts();
             foreach (Behaviour b in LiveBehaviours())
             {
                 if (b.m_Started && !b.m_Destroyed && b.gameObject.activeInHierarchy && b.enabled)
