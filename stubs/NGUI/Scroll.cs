@@ -1,5 +1,6 @@
 // Stand-in for NGUI's scrolling parts (UIScrollView, UIProgressBar, UIScrollBar, SpringPanel,
-// UICenterOnChild, UIWrapContent): they keep their values. Written from the scripts' calls; not NGUI's code.
+// UICenterOnChild, UIWrapContent): views move by momentum and springs, wheels centre on a child;
+// nothing is drawn. Written from the scripts' calls; not NGUI's code.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour

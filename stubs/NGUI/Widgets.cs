@@ -1,6 +1,7 @@
 // Stand-in for NGUI's widgets (UIRect, UIWidget, UISprite, UILabel, UITexture, UIPanel, UIRoot,
-// UICamera, UIButton, UIToggle, UIGrid, UIInput, UIPlaySound, RealTime, NGUITools): they keep their
-// values; nothing is drawn. Written from the scripts' calls; not NGUI's code.
+// UICamera, UIButton, UIToggle, UIGrid, UIInput, UIPlaySound, RealTime, NGUITools): buttons and
+// toggles answer the OnClick message, grids lay out their children; nothing is drawn. Written from
+// the scripts' calls; not NGUI's code.
 using System.Collections.Generic;
 using UnityEngine;
 
