@@ -272,16 +272,6 @@ namespace UnityEngine
                 error = "file not found: " + path;
             }
         }
-
-        public bool isDone
-        {
-            get { return true; }
-        }
-
-        public string text
-        {
-            get { return System.Text.Encoding.UTF8.GetString(bytes); }
-        }
     }
 
     public sealed class WaitForEndOfFrame

@@ -223,7 +223,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (GameObject root in Runtime.Roots())
+            foreach (GameObject root in Runtime.RootObjects)
             {
                 if (!root.activeSelf)
                 {
@@ -416,7 +416,7 @@ namespace UnityEngine
 
         public static GameObject Find(string path)
         {
-            foreach (GameObject root in Runtime.Roots())
+            foreach (GameObject root in Runtime.RootObjects)
             {
                 if (root.activeInHierarchy && root.name == path)
                 {

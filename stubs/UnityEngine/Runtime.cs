@@ -20,14 +20,10 @@ namespace UnityEngine
         public static string LoadedLevel { get; private set; }
         public static int FrameCount { get; private set; }
 
-        internal static IEnumerable<GameObject> Roots()
-        {
-            return ms_Roots.ToArray();
-        }
-
+        /// <summary>The live objects without a parent (a destroyed one leaves the list).</summary>
         public static GameObject[] RootObjects
         {
-            get { return ms_Roots.FindAll(go => !go.m_Destroyed).ToArray(); }
+            get { return ms_Roots.ToArray(); }
         }
 
         /// <summary>Forgets every object and coroutine: a fresh player, for tests.</summary>
