@@ -191,6 +191,7 @@ public class Panel_ActionControl : MonoBehaviour
 
 	private void Exit()
 	{
+		m_fTime = m_fTotalTime;
 		m_ModelRoot.SetActive(false);
 
 		UIPanel panel = UITool.LoadPanel("Panel_FinishMission", null);

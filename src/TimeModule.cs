@@ -244,7 +244,7 @@ public class TimeModule : GlobalModuleBase<TimeModule>
 
         DateTime ExeTime = pretime;
 
-        for (int d = 0; d < 7; ++d)
+        for (int d = 0; d < 8; ++d)
         {
             // A time past midnight belongs to the window that opened on the previous weekday, so
             // the weekday steps back one.
@@ -325,13 +325,9 @@ public class TimeModule : GlobalModuleBase<TimeModule>
         DayOfWeek eDay = ExeTime.DayOfWeek;
         int iCurSecond = (ExeTime.Hour * 3600 + ExeTime.Minute * 60 + ExeTime.Second);
 
-        if (!CheckWeekDay(eDay))
-        {
-            return false;
-        }
-
-        // Fires only while now is inside the wait window after the alarm second.
-        if (iTargetSecond >= iCurSecond && iTargetSecond < iCurSecond + Panel_CheckToAction.ms_WaitCheckTime)
+        // Fires only for an alarm not later than now, while now is inside the wait window after
+        // the alarm second.
+        if (ExeTime <= DateTime.Now && iTargetSecond >= iCurSecond && iTargetSecond < iCurSecond + Panel_CheckToAction.ms_WaitCheckTime)
         {
             MissionModule.Instance.FindRandomMission();
 

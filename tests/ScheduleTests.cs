@@ -165,6 +165,7 @@ public class ScheduleTests
         Boot.Run(typeof(ScheduleTests), nameof(Prompt), placed, "wait 301", "45 sec");
         // Nothing placed: mission 1 (30 s).
         Boot.Run(typeof(ScheduleTests), nameof(Prompt), "1,NULL,0,0,0;2,NULL,0,0,0", "click UI Root/Panel_CheckToAction/EnterButton", "30 sec");
+        Boot.Run(typeof(ScheduleTests), nameof(PromptInWindowFromYesterday));
     }
 
     static void Prompt(string gadgets, string command, string duration)
@@ -174,10 +175,11 @@ public class ScheduleTests
         {
             Thread.Sleep(1000);
         }
-        // Hourly from an hour before an alarm a minute ago (00:00 in the first minute of the day).
+        // Hourly from an hour before an alarm a minute ago (00:00 in the first minute of the day)
+        // to an hour after it: that alarm is the day's only one.
         DateTime now = DateTime.Now;
         int alarm = Math.Max(0, (now.Hour * 60 + now.Minute - 1) * 60);
-        Schedule((alarm + 86400 - 3600) % 86400, 4, gadgets);
+        Schedule((alarm + 86400 - 3600) % 86400, 2, gadgets);
         string never = DateTime.MinValue.ToString();
         PlayerPrefs.SetString("MissionLog2", string.Format("1,3,{0},0_{0},1,{0};2,0,{0},0_{0},1,{0}", never));
         PlayerPrefs.Save();
@@ -206,6 +208,26 @@ public class ScheduleTests
             Assert.False(Play.Shown("UI Root/Panel_CheckToAction"));
             Assert.Equal(50, ItemModule.Instance.Morale);
         }
+    }
+
+    static void PromptInWindowFromYesterday()
+    {
+        // No window across midnight holds an alarm of the day's last hour.
+        if (DateTime.Now.Hour == 23)
+        {
+            return;
+        }
+        // Only yesterday is a work day; its window, from an hour after the alarm a minute ago to
+        // half an hour after that alarm, crosses midnight and holds it.
+        DateTime now = DateTime.Now;
+        int alarm = Math.Max(0, (now.Hour * 60 + now.Minute - 1) * 60);
+        Schedule(alarm + 3600, 23, "");
+        PlayerPrefs.SetInt("DayTimeData1", alarm + 1800);
+        PlayerPrefs.SetInt("WeekDays", 1 << (int)now.AddDays(-1).DayOfWeek);
+        PlayerPrefs.Save();
+        Host.Boot();
+
+        Assert.True(Play.Shown("UI Root/Panel_CheckToAction"));
     }
 
     /// <summary>Mission 1 replayed from the gallery, as a returning player with gadget 1 placed.</summary>
@@ -254,6 +276,9 @@ public class ScheduleTests
         Assert.False(Play.Shown("UI Root/Panel_FinishMission"));
         Play.Do("click " + control + "Exit");
         Assert.True(Play.Shown("UI Root/Panel_FinishMission/Dialog"));
+        // Exit ends the timer: running past the thirty seconds opens no second panel.
+        Play.Do("wait 30");
+        Assert.False(Play.Shown("UI Root/Panel_FinishMission[1]"));
 
         shown = Play.Do("click UI Root/Panel_FinishMission/Exit", "show");
 

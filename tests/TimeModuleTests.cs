@@ -50,6 +50,8 @@ public class TimeModuleTests
         // 2024-01-01 is a Monday. Only Tuesday chosen, every two hours: Tuesday 11:00.
         Setup(900, 1800, 1230, 1330, 1, DayOfWeek.Tuesday);
         Assert.Equal(new DateTime(2024, 1, 2, 11, 0, 0), Next(new DateTime(2024, 1, 1, 9, 10, 0)));
+        // After Tuesday's last alarm (17:00) the next is a week on.
+        Assert.Equal(new DateTime(2024, 1, 9, 11, 0, 0), Next(new DateTime(2024, 1, 2, 17, 10, 0)));
 
         // Hourly: 12:00 has passed and 13:00 lies in the rest, so 14:00.
         Setup(900, 1800, 1230, 1330, 0, DayOfWeek.Monday);
