@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 
@@ -461,9 +462,8 @@ public class AchievementModule : GlobalModuleBase<AchievementModule>
 
         if (PlayerPrefs.HasKey("DailyAchievementLogTime"))
         {
-            // Parsed with the current culture, the same one ToString used on write; a format
-            // change between save and load would throw here.
-            m_DailyAchievementCounterTime = DateTime.Parse(PlayerPrefs.GetString("DailyAchievementLogTime", string.Empty));
+            // Parsed with the invariant culture, the one ToString used on write.
+            m_DailyAchievementCounterTime = DateTime.Parse(PlayerPrefs.GetString("DailyAchievementLogTime", string.Empty), CultureInfo.InvariantCulture);
         }
     }
 
@@ -526,7 +526,7 @@ public class AchievementModule : GlobalModuleBase<AchievementModule>
             PlayerPrefs.SetString("AchievementCounter", text);
 
             // The time is saved together with the counters so a load on a later day clears them.
-            PlayerPrefs.SetString("DailyAchievementLogTime", m_DailyAchievementCounterTime.ToString());
+            PlayerPrefs.SetString("DailyAchievementLogTime", m_DailyAchievementCounterTime.ToString(CultureInfo.InvariantCulture));
         }
 
         PlayerPrefs.SetString("FirstLogDay", m_FirstLogDay.ToString());

@@ -6,8 +6,12 @@ public static class Config
 
     public static string GetDataPath(string dataPathRelativeAssets, string dataName)
     {
-        // Builds a path into the Android package's assets. For example, ("pcz/", "SG_CONSTDATA")
-        // gives ".../assets/pcz/SG_CONSTDATA.pcz".
+        // Builds a path into the streaming assets: on Android the package's assets, for example
+        // ("pcz/", "SG_CONSTDATA") gives ".../assets/pcz/SG_CONSTDATA.pcz".
+#if UNITY_ANDROID && !UNITY_EDITOR
         return "jar:file://" + Application.dataPath + "!/assets/" + dataPathRelativeAssets + dataName + ".pcz";
+#else
+        return "file://" + Application.streamingAssetsPath + "/" + dataPathRelativeAssets + dataName + ".pcz";
+#endif
     }
 }

@@ -38,7 +38,7 @@ public class DailyLogCounter
     }
     public override string ToString()
     {
-        return string.Format("{0}_{1}", m_Counter, m_Time);
+        return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}_{1}", m_Counter, m_Time);
     }
     /// <summary>
     /// A date that fails to parse leaves the default time, so the counter reads as from another
@@ -48,7 +48,7 @@ public class DailyLogCounter
     {
         ms_Paser.SetText(text);
         m_Counter = ms_Paser.GetInt(0);
-        DateTime.TryParse(ms_Paser.GetString(1), out m_Time);
+        DateTime.TryParse(ms_Paser.GetString(1), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out m_Time);
     }
     public void Reset()
     {

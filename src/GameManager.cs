@@ -182,6 +182,8 @@ public class GameManager : MonoBehaviour
 
     void OnDestroy()
     {
+        // A later copy destroys itself in Awake and leaves the first instance's counters alone.
+        if (ms_Instance != this) return;
         foreach (ModuleBase kM in m_kModulePool)
         {
             kM.End();

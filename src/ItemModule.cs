@@ -677,7 +677,7 @@ public class ItemModule : GlobalModuleBase<ItemModule>
                     string forceTime = m_kTextArray.GetString(4, row);
                     if (forceTime.Length > 0)
                     {
-                        float.TryParse(forceTime, out gd.m_Time);
+                        float.TryParse(forceTime, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out gd.m_Time);
                     }
                 }
             }
@@ -732,13 +732,13 @@ public class ItemModule : GlobalModuleBase<ItemModule>
             string place = gd.CheckPlace() ? gd.m_Place : "NULL";
             if (text.Length > 0)
             {
-                // The float time is formatted with the current culture; Read parses it the same
-                // way with float.TryParse.
-                text += string.Format(";{0},{1},{2},{3},{4}", gd.m_ID, place, gd.m_TapCounter, gd.m_FeedValue, gd.m_Time);
+                // The float time is formatted with the invariant culture, so its decimal point is
+                // no column separator; Read parses it the same way with float.TryParse.
+                text += string.Format(System.Globalization.CultureInfo.InvariantCulture, ";{0},{1},{2},{3},{4}", gd.m_ID, place, gd.m_TapCounter, gd.m_FeedValue, gd.m_Time);
             }
             else
             {
-                text += string.Format("{0},{1},{2},{3},{4}", gd.m_ID, place, gd.m_TapCounter, gd.m_FeedValue, gd.m_Time);
+                text += string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4}", gd.m_ID, place, gd.m_TapCounter, gd.m_FeedValue, gd.m_Time);
             }
         }
 
@@ -974,6 +974,7 @@ public class ItemModule : GlobalModuleBase<ItemModule>
         if (count < 0)
         {
             RemoveItem(id, -count);
+            UpdatePlayerInfo();
             return null;
         }
 

@@ -173,15 +173,12 @@ public class MissionModule : GlobalModuleBase<MissionModule>
 			{
 				//replay
 				MissionLogData data;
-				if(m_MissionLog.TryGetValue(mission.First, out data))
+				if(!m_MissionLog.TryGetValue(mission.First, out data) || data.m_Counter < minMissionTime)
 				{
-					if(data.m_Counter < minMissionTime)
-					{
-						minMissionTime = data.m_Counter;
-					}
+					minMissionTime = data != null ? data.m_Counter : 0;
 				}
-				// A mission with no log entry is listed with count 0 but does not lower
-				// minMissionTime, so it can be filtered out below.
+				// A mission with no log entry is listed with count 0 and lowers minMissionTime
+				// to 0 as well.
 				anwserList.Add(new Pair<int, int>(mission.First, data != null ? data.m_Counter : 0));
 			}
 		}
@@ -272,12 +269,12 @@ public class MissionModule : GlobalModuleBase<MissionModule>
 			MissionLogData data = new MissionLogData();
 			data.m_ID = m_Paser.GetInt(0, i, 0);
 			data.m_Counter = m_Paser.GetInt(1, i, 0);
-			// Parse throws on an empty or malformed time, while the gallery time below falls back
-			// quietly through TryParse.
-			data.m_Time = System.DateTime.Parse(m_Paser.GetString(2, i, string.Empty));
+			// Times are in the invariant culture, as Write gives them. Parse throws on an empty or
+			// malformed time, while the gallery time below falls back quietly through TryParse.
+			data.m_Time = System.DateTime.Parse(m_Paser.GetString(2, i, string.Empty), System.Globalization.CultureInfo.InvariantCulture);
 			data.m_DailyLog.ParseData(m_Paser.GetString(3, i, string.Empty));
 			data.m_GalleryView = m_Paser.GetInt(4, i, 0);
-			System.DateTime.TryParse(m_Paser.GetString(5, i, string.Empty), out data.m_GalleryTime);
+			System.DateTime.TryParse(m_Paser.GetString(5, i, string.Empty), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out data.m_GalleryTime);
 			m_MissionLog.Add(data.m_ID, data);
 		}
 		
@@ -293,16 +290,16 @@ public class MissionModule : GlobalModuleBase<MissionModule>
 		{
 			if(first)
 			{
-				// Dates are written with the default culture format and read back with Parse, so
-				// the culture must stay the same between saves.
-				str = string.Format("{0},{1},{2},{3},{4},{5}", 
+				// Dates are written in the invariant culture, so a change of the device's culture
+				// between saves does not stop Read from parsing them.
+				str = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5}", 
 				                    item.Key, item.Value.m_Counter, item.Value.m_Time, item.Value.m_DailyLog, 
 				                    item.Value.m_GalleryView, item.Value.m_GalleryTime);
 				first = false;
 			}
 			else
 			{
-				str += string.Format(";{0},{1},{2},{3},{4},{5}", 
+				str += string.Format(System.Globalization.CultureInfo.InvariantCulture, ";{0},{1},{2},{3},{4},{5}", 
 				                     item.Key, item.Value.m_Counter, item.Value.m_Time, item.Value.m_DailyLog, 
 				                     item.Value.m_GalleryView, item.Value.m_GalleryTime);
 			}

@@ -14,7 +14,7 @@ public class StoreKitTransaction
 	{
 		get
 		{
-			return new DateTime(((long)((int)(float.Parse(transactionDate)) )));
+			return UITool.UnixTimeMilliToDateTime(long.Parse(transactionDate));
 	
 		}
 	}

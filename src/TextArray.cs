@@ -66,8 +66,8 @@ public class TextArray
 		// 照合用テーブル
 		textArray = new string[maxRow][] ;
 
-		// i advances only for kept rows. A row whose cells are all empty leaves a null slot at the
-		// end: with "," and "\n", "a,b\n,\nc" gives [[a,b],[c],null], yet GetMaxRow is 3.
+		// i advances only for kept rows. A row whose cells are all empty is dropped: with "," and
+		// "\n", "a,b\n,\nc" gives [[a,b],[c]], and GetMaxRow is 2.
 		int i = 0 ;
 		foreach( string s in rows )
 		{
@@ -110,6 +110,7 @@ public class TextArray
 			}
 			++ i ;
 		}
+		System.Array.Resize( ref textArray, i ) ;
 	}
 
 
@@ -146,8 +147,8 @@ public class TextArray
 		}
 
 		float f ;
-		// Parsing follows the current culture's decimal separator.
-		if ( !float.TryParse( s,  out f ) ){
+		// Parsing takes the invariant culture's decimal point, as the data has it.
+		if ( !float.TryParse( s, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out f ) ){
 			return default_value ;
 		}
 		return f ;
@@ -181,7 +182,7 @@ public class TextArray
 
 	public string[] GetRowData( int row )
 	{
-		// May return null for a row slot left unfilled.
+		// Returns null past the last row.
 		if ( textArray == null || row >= textArray.Length ){
 			return null ;
 		}

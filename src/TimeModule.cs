@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Owns the alarm schedule: weekdays, four day times (start, end, break start, break end), interval
@@ -410,7 +411,7 @@ public class TimeModule : GlobalModuleBase<TimeModule>
     {
         if (PlayerPrefs.HasKey("PreDataTime"))
         {
-            DateTime.TryParse(PlayerPrefs.GetString("PreDataTime"), out m_PreActionDataTime);
+            DateTime.TryParse(PlayerPrefs.GetString("PreDataTime"), CultureInfo.InvariantCulture, DateTimeStyles.None, out m_PreActionDataTime);
             // A saved time more than a day in the future is treated as corrupt and reset, so the
             // penalty count stays bounded.
             if (m_PreActionDataTime > DateTime.Now.AddDays(1))
@@ -425,7 +426,7 @@ public class TimeModule : GlobalModuleBase<TimeModule>
 
         if (PlayerPrefs.HasKey("PreEndTime"))
         {
-            DateTime.TryParse(PlayerPrefs.GetString("PreEndTime"), out m_PreEndTime);
+            DateTime.TryParse(PlayerPrefs.GetString("PreEndTime"), CultureInfo.InvariantCulture, DateTimeStyles.None, out m_PreEndTime);
             // A saved end time can never lie in the future.
             if (m_PreEndTime > DateTime.Now)
             {
@@ -464,9 +465,10 @@ public class TimeModule : GlobalModuleBase<TimeModule>
 
     public override void Write()
     {
-        // Uses the current culture's DateTime format; Read parses it back with the same culture.
-        PlayerPrefs.SetString("PreDataTime", m_PreActionDataTime.ToString());
-        PlayerPrefs.SetString("PreEndTime", DateTime.Now.ToString());
+        // Uses the invariant culture's DateTime format, which Read parses back whatever the
+        // device's culture is then.
+        PlayerPrefs.SetString("PreDataTime", m_PreActionDataTime.ToString(CultureInfo.InvariantCulture));
+        PlayerPrefs.SetString("PreEndTime", DateTime.Now.ToString(CultureInfo.InvariantCulture));
 
         PlayerPrefs.SetInt("WeekDays", (int)(m_kWeekDay.status));
         PlayerPrefs.SetInt("RangeTimeIndex", m_iRangeTimeIndex);

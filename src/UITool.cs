@@ -25,7 +25,11 @@ public class UITool
         get { return ms_Path; }
     }
 
+#if UNITY_ANDROID && !UNITY_EDITOR
     static string ms_Path = "jar:file://" + Application.dataPath + "!/assets/";
+#else
+    static string ms_Path = "file://" + Application.streamingAssetsPath + "/";
+#endif
 
     //======================================================================
     //   Panel 管理相關
@@ -33,7 +37,8 @@ public class UITool
     public static UIPanel LoadPanel(string sPath, GameObject kParent = null)
     {
         // With no parent given, the panel goes under the UIRoot in the scene.
-        GameObject parent = (kParent == null) ? UnityEngine.Object.FindObjectOfType<UIRoot>().gameObject : kParent;
+        UIRoot kRoot = (kParent == null) ? UnityEngine.Object.FindObjectOfType<UIRoot>() : null;
+        GameObject parent = (kParent == null) ? (kRoot != null ? kRoot.gameObject : null) : kParent;
         if(parent == null)
         {
             return null;
@@ -307,18 +312,19 @@ public class UITool
     public static string ByteToString(byte[] bytes)
     {
         char[] chars = new char[bytes.Length / sizeof(char)];
-        System.Buffer.BlockCopy(bytes, 0, chars, 0, bytes.Length);
+        System.Buffer.BlockCopy(bytes, 0, chars, 0, chars.Length * sizeof(char));
 
         return new string(chars);
     }
 
     public static string ByteToString(byte[] bytes, int len)
     {
-        // The length is clamped to the array size. A count of 6 bytes yields 3 chars.
+        // The length is clamped to the array size. A count of 6 bytes yields 3 chars, and so does
+        // a count of 7: an odd last byte is left out.
         len = len < bytes.Length ? len : bytes.Length;
 
         char[] chars = new char[len / sizeof(char)];
-        System.Buffer.BlockCopy(bytes, 0, chars, 0, len);
+        System.Buffer.BlockCopy(bytes, 0, chars, 0, chars.Length * sizeof(char));
 
         return new string(chars);
     }
@@ -328,7 +334,7 @@ public class UITool
     {
         // A tick is 100 ns, so dividing by 10000 gives milliseconds. One second is 10,000,000
         // ticks, which gives 1000.
-        long dt = (DateTime.Now.Ticks - m_UnitTimeBase.Ticks) / 10000;
+        long dt = (DateTime.UtcNow.Ticks - m_UnitTimeBase.Ticks) / 10000;
 
         return dt;
     }

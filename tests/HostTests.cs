@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -33,23 +34,50 @@ public class HostTests
     public void StateSavedAtQuitIsThereAtNextBoot()
     {
         string prefs = Boot.NewPrefs();
-        Boot.Run(typeof(HostTests), nameof(ChangeStateAndQuit), prefs);
-        Boot.Run(typeof(HostTests), nameof(StateIsBack), prefs);
+        Boot.Run(typeof(HostTests), nameof(ChangeStateAndQuit), prefs, null);
+        Boot.Run(typeof(HostTests), nameof(StateIsBack), prefs, null);
+
+        // The device's language changed between the two launches.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            prefs = Boot.NewPrefs();
+            Boot.Run(typeof(HostTests), nameof(ChangeStateAndQuit), prefs, "zh-TW");
+            Boot.Run(typeof(HostTests), nameof(StateIsBack), prefs, "en-US");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
-    static void ChangeStateAndQuit(string prefs)
+    static void ChangeStateAndQuit(string prefs, string culture)
     {
+        if (culture != null)
+        {
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
+        }
         Boot.Fresh(prefs);
         ItemModule.Instance.Money = 123;
+        ItemModule.Instance.Morale = 45;
+        MissionModule.Instance.SetCurMissionID(1);
+        MissionModule.Instance.FinishMission();
         TimeModule.Instance.SetWeekDay(DayOfWeek.Sunday, true);
         TimeModule.Instance.SetWeekDay(DayOfWeek.Monday, false);
         Runtime.Quit();
     }
 
-    static void StateIsBack(string prefs)
+    static void StateIsBack(string prefs, string culture)
     {
+        if (culture != null)
+        {
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
+        }
         Boot.Fresh(prefs);
         Assert.Equal(123, ItemModule.Instance.Money);
+        // No alarm was missed in between, and the mission played is still logged.
+        Assert.Equal(45, ItemModule.Instance.Morale);
+        Assert.Equal(1, MissionModule.Instance.m_MissionLog[1].m_Counter);
         Assert.True(TimeModule.Instance.CheckWeekDay(DayOfWeek.Sunday));
         Assert.False(TimeModule.Instance.CheckWeekDay(DayOfWeek.Monday));
     }

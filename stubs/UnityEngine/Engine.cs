@@ -47,6 +47,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The StreamingAssets folder under dataPath.</summary>
+        public static string streamingAssetsPath
+        {
+            get { return Path.Combine(dataPath, "StreamingAssets"); }
+        }
+
         public static int targetFrameRate = 30;
 
         public static void LoadLevel(string name)
