@@ -102,7 +102,7 @@ public class HostTests
         PlayerPrefs.SetInt("DayTimeData2", 86340);
         PlayerPrefs.SetInt("DayTimeData3", 86340);
         PlayerPrefs.SetInt("Morale", 50);
-        PlayerPrefs.SetString("PreDataTime", last.ToString());
+        PlayerPrefs.SetString("PreDataTime", last.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
         int missed = 0;
         for (DateTime t = new DateTime(last.Year, last.Month, last.Day, last.Hour, 0, 0).AddHours(1); t.AddSeconds(Panel_CheckToAction.ms_WaitCheckTime) <= now; t = t.AddHours(1))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -38,7 +39,7 @@ public class MenuScreenTests
     static string Log(int id, int counter, int view, DateTime played)
     {
         // ID, count, last played, daily count, viewed, gallery play time.
-        return string.Format("{0},{1},{2},0,{3},{4}", id, counter, played, view, played);
+        return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},0,{3},{4}", id, counter, played, view, played);
     }
 
     [Fact]
@@ -195,7 +196,7 @@ public class MenuScreenTests
         PlayerPrefs.SetInt("PreLogID", 1);
         PlayerPrefs.SetString("DailyAchievementLog", "1," + Day(2) + ",1,0,1");
         PlayerPrefs.SetString("AchievementCounter", (int)AchievementCounterType.Effort_OneDayQuest + ",1");
-        PlayerPrefs.SetString("DailyAchievementLogTime", DateTime.Now.ToString());
+        PlayerPrefs.SetString("DailyAchievementLogTime", DateTime.Now.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
         Host.Boot();
 

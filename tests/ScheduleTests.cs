@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -180,7 +181,7 @@ public class ScheduleTests
         DateTime now = DateTime.Now;
         int alarm = Math.Max(0, (now.Hour * 60 + now.Minute - 1) * 60);
         Schedule((alarm + 86400 - 3600) % 86400, 2, gadgets);
-        string never = DateTime.MinValue.ToString();
+        string never = DateTime.MinValue.ToString(CultureInfo.InvariantCulture);
         PlayerPrefs.SetString("MissionLog2", string.Format("1,3,{0},0_{0},1,{0};2,0,{0},0_{0},1,{0}", never));
         PlayerPrefs.Save();
         Host.Boot();
