@@ -72,7 +72,7 @@ public class AdmobController : GlobalModuleBase<AdmobController> {
 		AdRequest request = new AdRequest.Builder().Build();
 
 		m_interstitial.LoadAd(request);
-		m_interstitial.AdOpened += ResetInterstitialAd;
+		m_interstitial.AdClosed += ResetInterstitialAd;
 	}
 
 	public void ShowBannerView( bool b )

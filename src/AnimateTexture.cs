@@ -120,7 +120,7 @@ public class AnimateTexture : MonoBehaviour
 	{
 		m_Time = 0.0f;
 		m_Play = false;
-		m_LoopCount = 0;
+		m_LoopCounter = 0;
 		// Requires Awake to have run and at least one frame to exist.
 		m_UITexture.mainTexture = m_TextureArray[ 0 ];
 	}

@@ -305,6 +305,7 @@ public class Panel_Gallery : MonoBehaviour
 
                 if (GlobalModuleBase<AdmobController>.Instance.CheckAdLoad())
                 {
+                    m_AdButton.isEnabled = true;
                     // The cooldown is cleared on click before the ad is shown, and the ad callback
                     // does nothing.
                     EventDelegate.Set(m_AdButton.onClick, delegate()

@@ -507,7 +507,7 @@ public class Panel_GetReward : MonoBehaviour
 					if(0 == p.First) continue;
 					temp += p.Second;
 				}
-				int iWeaponPill = UnityEngine.Random.Range(0,temp-1);
+				int iWeaponPill = UnityEngine.Random.Range(0,temp);
 				
 				temp = 0;
 				for(int i=0;i<6;++i)

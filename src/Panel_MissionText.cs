@@ -15,10 +15,12 @@ public class Panel_MissionText : MonoBehaviour
 	{
 		int id = GlobalModuleBase<MissionModule>.Instance.GetCurMissionID();
 		TorroRix.BBDataTable table = ConstDataManager.Instance.GetTable<MISSION_TEXT>();
-		// If the table is missing, the labels keep their prefab text.
+		// If the table or the mission's row is missing, the labels keep their prefab text.
 		if(null == table) 
 			return;
 		MISSION_TEXT mission = table.GetRow<MISSION_TEXT>(id);
+		if(null == mission)
+			return;
 
 		if(null != m_Title)
 			m_Title.text = mission.s_Quest_Names_Type;

@@ -58,11 +58,10 @@ public class Panel_RewardDetail : MonoBehaviour
 			UITool.DestroyPanel(this.gameObject);
 		});
 		
-		// UpdateData runs before SendReward, so the totals grid shows balances from before this
-		// reward is added. AddReward therefore has to be called in the same frame the panel is
-		// loaded.
-		UpdateData();
+		// SendReward runs before UpdateData, so the totals grid shows balances with this reward
+		// added. AddReward therefore has to be called in the same frame the panel is loaded.
 		SendReward();
+		UpdateData();
 	}
 	
 	void Update () 
@@ -223,6 +222,7 @@ public class Panel_RewardDetail : MonoBehaviour
 		}
 
 		m_Grid_Reward.Reposition();
+		m_Grid_Cur.Reposition();
 	}
 
 	public void SetInAppPurchase(bool b)

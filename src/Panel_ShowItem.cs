@@ -85,6 +85,13 @@ public class Panel_ShowItem : MonoBehaviour
 			NGUITools.Destroy(item.Second);
 		}
 		m_GadgetSortPool.Clear();
+		// The bubbles go too, so a rebuild shows each once, for a full lifetime.
+		foreach(GameObject item in m_HungryDailogPool)
+		{
+			NGUITools.Destroy(item);
+		}
+		m_HungryDailogPool.Clear();
+		m_HungryDailogTime = 0;
 	}
 	
 	public void UpdateGadget()

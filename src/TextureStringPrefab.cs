@@ -43,8 +43,9 @@ public class TextureStringPrefab : MonoBehaviour
 
         foreach (TextureStringData data in m_DataArray)
         {
-            // Only the first character of each entry's string is compared.
-            if (data.Char[0] == Char)
+            // Only the first character of each entry's string is compared; an empty one never
+            // matches.
+            if (!string.IsNullOrEmpty(data.Char) && data.Char[0] == Char)
             {
                 return data.Texture;
             }

@@ -271,6 +271,7 @@ public class MainScreenTests
         Do("click " + fix + "YES_Ad");
         Assert.False(ItemModule.Instance.GetGadget(4).IsDead());
         Assert.False(Play.Shown(fix));
+        Assert.False(Play.Shown("UI Root/Panel_BlockAll"));
 
         // Left alone, it renews after n_RenewTime minutes; the open dialog then closes.
         Do("click " + InRoom("gadget_06") + "/Button");

@@ -47,6 +47,26 @@ public class MenuScreenTests
     {
         Boot.Run(typeof(MenuScreenTests), nameof(GalleryCoolingAndLocked));
         Boot.Run(typeof(MenuScreenTests), nameof(GalleryNewAndSeen));
+        Boot.Run(typeof(MenuScreenTests), nameof(GalleryAdLoadedLater));
+    }
+
+    static void GalleryAdLoadedLater()
+    {
+        // Both missions cooling down; no ad is loaded while the first page is drawn, one is by the
+        // second.
+        DateTime played = DateTime.Now.AddSeconds(-30);
+        Play.Prefs("", 0, 0);
+        PlayerPrefs.SetString("MissionLog2", Log(1, 2, 1, played) + ";" + Log(2, 1, 1, played));
+        PlayerPrefs.Save();
+        Host.Boot();
+        AdmobController.Instance.End();
+
+        string[] shown = Lines("click UI Root/Panel_Main/GalleryButton", "wait 1");
+        Assert.Contains(Gallery + "AdButton sprite=btn_ad button=disabled", shown);
+        AdmobController.Instance.Start();
+        shown = Lines("click " + Gallery + "ButtonR", "wait 0.1");
+        Assert.Equal("站立轉腰", Label(shown, Gallery + "Title"));
+        Assert.Contains(Gallery + "AdButton sprite=btn_ad button", shown);
     }
 
     static void GalleryCoolingAndLocked()

@@ -287,6 +287,11 @@ public class ScheduleTests
         Assert.Contains(reward + "/Count label=\"+5\"", shown);
         Assert.Contains(reward + "[1]/Count label=\"+20\"", shown);
         Assert.Contains(reward + "[2]/Count label=\"+1\"", shown);
+        // The totals below, after the reward, one beside the other.
+        string total = "UI Root/Panel_RewardDetail/Grid_Cur/RewardData(Clone)";
+        Assert.Contains(total + "/Count label=\"55\"", shown);
+        Assert.Contains(total + "[1]/Count label=\"20\"", shown);
+        Assert.NotEqual(Host.Find(total).transform.localPosition.x, Host.Find(total + "[1]").transform.localPosition.x);
         Assert.Equal(55, ItemModule.Instance.Morale);
         Assert.Equal(20, ItemModule.Instance.Money);
         Assert.Equal(1, ItemModule.Instance.Gem);

@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads plugin (old 2.x/3.x API). Ads are absent: a banner keeps only
 // whether it is shown; an interstitial is loaded after LoadAd, and Show raises AdOpened then AdClosed.
+// A destroyed interstitial raises no more events, as the plugin's native ad is gone.
 using System;
 using UnityEngine;
 
@@ -59,6 +60,7 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         bool m_Loaded;
+        bool m_Destroyed;
 
         public event EventHandler<EventArgs> AdOpened;
         public event EventHandler<EventArgs> AdClosed;
@@ -89,7 +91,7 @@ namespace GoogleMobileAds.Api
             {
                 AdOpened(this, EventArgs.Empty);
             }
-            if (AdClosed != null)
+            if (AdClosed != null && !m_Destroyed)
             {
                 AdClosed(this, EventArgs.Empty);
             }
@@ -98,6 +100,7 @@ namespace GoogleMobileAds.Api
         public void Destroy()
         {
             m_Loaded = false;
+            m_Destroyed = true;
         }
     }
 }
