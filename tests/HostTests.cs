@@ -34,16 +34,18 @@ public class HostTests
     public void StateSavedAtQuitIsThereAtNextBoot()
     {
         string prefs = Boot.NewPrefs();
-        Boot.Run(typeof(HostTests), nameof(ChangeStateAndQuit), prefs, null);
-        Boot.Run(typeof(HostTests), nameof(StateIsBack), prefs, null);
+        Boot.Run(typeof(HostTests), nameof(ChangeStateAndQuit), prefs);
+        Boot.Run(typeof(HostTests), nameof(StateIsBack), prefs);
 
         // The device's language changed between the two launches.
         CultureInfo culture = CultureInfo.CurrentCulture;
         try
         {
             prefs = Boot.NewPrefs();
-            Boot.Run(typeof(HostTests), nameof(ChangeStateAndQuit), prefs, "zh-TW");
-            Boot.Run(typeof(HostTests), nameof(StateIsBack), prefs, "en-US");
+            CultureInfo.CurrentCulture = new CultureInfo("zh-TW");
+            Boot.Run(typeof(HostTests), nameof(ChangeStateAndQuit), prefs);
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Boot.Run(typeof(HostTests), nameof(StateIsBack), prefs);
         }
         finally
         {
@@ -51,12 +53,8 @@ public class HostTests
         }
     }
 
-    static void ChangeStateAndQuit(string prefs, string culture)
+    static void ChangeStateAndQuit(string prefs)
     {
-        if (culture != null)
-        {
-            CultureInfo.CurrentCulture = new CultureInfo(culture);
-        }
         Boot.Fresh(prefs);
         ItemModule.Instance.Money = 123;
         ItemModule.Instance.Morale = 45;
@@ -67,12 +65,8 @@ public class HostTests
         Runtime.Quit();
     }
 
-    static void StateIsBack(string prefs, string culture)
+    static void StateIsBack(string prefs)
     {
-        if (culture != null)
-        {
-            CultureInfo.CurrentCulture = new CultureInfo(culture);
-        }
         Boot.Fresh(prefs);
         Assert.Equal(123, ItemModule.Instance.Money);
         // No alarm was missed in between, and the mission played is still logged.
