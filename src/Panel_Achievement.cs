@@ -48,14 +48,14 @@ public class Panel_Achievement : MonoBehaviour
 			AchievementConstData iter = group.Value;
 
 			// Only entries with sort 0 belong in this list.
-			if (iter.m_Const.n_SORT != 0)
+			if (iter.m_Const.n_SORT != (int)AchievementSystem.AchievementType.Success)
 			{
 				continue;
 			}
 
 			// Display 4 is never listed; 1 is listed only once done; 3 is listed only once some
 			// progress exists.
-			if (iter.m_Const.n_DISPLAY == 4)
+			if (iter.m_Const.n_DISPLAY == (int)AchievementSystem.DisplayType.Hide)
 			{
 				continue;
 			}
@@ -64,7 +64,7 @@ public class Panel_Achievement : MonoBehaviour
 				continue;
 			}
 			//若完成則表示必須顯示
-			if (iter.m_Const.n_DISPLAY == 1)
+			if (iter.m_Const.n_DISPLAY == (int)AchievementSystem.DisplayType.Progress)
 			{
                 if (!iter.Check(null))
 				{
@@ -72,7 +72,7 @@ public class Panel_Achievement : MonoBehaviour
 				}
 			}
 			//如果進度沒有任何1以上才會忽略
-			else if (iter.m_Const.n_DISPLAY == 3)
+			else if (iter.m_Const.n_DISPLAY == (int)AchievementSystem.DisplayType.Progress_Bar)
 			{
                 if (iter.GetCurProgress(null) == 0)
 				{

@@ -76,7 +76,7 @@ public class Panel_GoodList : MonoBehaviour {
 				continue;
 			}
 
-			if( e.Value.m_Flag.CheckByBit( 3 ) ){
+			if( e.Value.m_Flag.CheckByBit( (int)ItemModule.GADGET_EX._FLAG._ShopHide ) ){
 				continue;
 			}
 

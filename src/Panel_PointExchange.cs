@@ -71,7 +71,7 @@ public class Panel_PointExchange : MonoBehaviour {
 				continue;
 			}
 			
-			if( e.Value.m_Flag.CheckByBit( 3 ) ){
+			if( e.Value.m_Flag.CheckByBit( (int)ItemModule.GADGET_EX._FLAG._ShopHide ) ){
 				continue;
 			}
 			
@@ -147,7 +147,7 @@ public class Panel_PointExchange : MonoBehaviour {
 		m_GadgetIcon.SetGarget( gadget.n_ID , m_Level );
 
 		TorroRix.GADGET_TEXT gadgetData = ConstDataManager.Instance.GetRow<TorroRix.GADGET_TEXT> (gadget.n_ID);
-		m_MoneyLabel.text = UITool.GetUIText(50002 , gadget.n_Sticker_Coin.ToString() );
+		m_MoneyLabel.text = UITool.GetUIText((int)ItemModule.EUIString.NEED_MONEY , gadget.n_Sticker_Coin.ToString() );
 		if( gadgetData != null ){
 			m_NameLabel.text = gadgetData.s_Name;
 			m_BriefLabel.text = gadgetData.s_Description;

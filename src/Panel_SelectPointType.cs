@@ -49,7 +49,7 @@ public class Panel_SelectPointType : MonoBehaviour {
 
 
 			
-			if( e.Value.m_Flag.CheckByBit( 3 ) ){
+			if( e.Value.m_Flag.CheckByBit( (int)ItemModule.GADGET_EX._FLAG._ShopHide ) ){
 				continue;
 			}
 			
