@@ -315,16 +315,16 @@ public class NotifyIcon : MonoBehaviour
 		UISprite sprite = this.GetComponent<UISprite>();
 		if (sprite != null)
 		{
-			m_ParentSize.x = (float)sprite.width;
-			m_ParentSize.y = (float)sprite.height;
+			m_ParentSize.x = sprite.width;
+			m_ParentSize.y = sprite.height;
 			m_ParentDepth = sprite.depth;
 		}
 
 		UITexture texture = this.GetComponent<UITexture>();
 		if (texture != null)
 		{
-			m_ParentSize.x = (float)texture.width;
-			m_ParentSize.y = (float)texture.height;
+			m_ParentSize.x = texture.width;
+			m_ParentSize.y = texture.height;
 			m_ParentDepth = texture.depth;
 		}
 	}

@@ -67,7 +67,7 @@ public class Panel_ActionControl : MonoBehaviour
 		
 		m_Animator = LoadAnimator(m_MissionData.s_Vedio, m_ActionModelRoot);
 		m_ActionModelRoot.SetActive(false);
-		m_ModelRoot.transform.Rotate(new Vector3(0f, (float)m_MissionData.n_Rotation, 0f));
+		m_ModelRoot.transform.Rotate(new Vector3(0f, m_MissionData.n_Rotation, 0f));
 		// The mission duration overrides the serialized 1800 seconds.
 		m_fTotalTime = m_MissionData.n_Duration;
 

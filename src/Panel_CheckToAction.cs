@@ -70,7 +70,7 @@ public class Panel_CheckToAction : MonoBehaviour
 		{
 			m_TotalSec.text = data.n_Duration.ToString() + " sec";
 			Panel_ActionControl.LoadAnimator(data.s_Vedio, m_ActionModelRoot);
-			m_ModelRoot.transform.Rotate(new Vector3(0f, (float)data.n_Rotation, 0f));
+			m_ModelRoot.transform.Rotate(new Vector3(0f, data.n_Rotation, 0f));
 		}
 
 		UITool.ChangeRenderTextureSize(GetComponentInChildren<Camera>(), m_ModelTexture);

@@ -58,7 +58,7 @@ public class Panel_GadgetDetail : MonoBehaviour {
 					continue;
 				}
 
-				GameObject o = ((GameObject) Instantiate( m_Icon.gameObject)) as GameObject;
+				GameObject o = (GameObject) Instantiate( m_Icon.gameObject );
 				o.SetActive(true);
 				UISprite sprite = o.GetComponent<UISprite>();
 

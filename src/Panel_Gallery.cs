@@ -380,7 +380,7 @@ public class Panel_Gallery : MonoBehaviour
 
         NotifyIcon.UpdateAllStatus();
 
-        TorroRix.MISSION_TEXT _mission_text = TorroRix.ConstDataManager.Instance.GetRow<TorroRix.MISSION_TEXT>((int)mission.n_ID);
+        TorroRix.MISSION_TEXT _mission_text = TorroRix.ConstDataManager.Instance.GetRow<TorroRix.MISSION_TEXT>(mission.n_ID);
         if (_mission_text != null)
         {
             // Date and count are shown only after at least one play; otherwise the two text slots

@@ -93,7 +93,7 @@ public class Panel_GoodList : MonoBehaviour {
 
 		foreach( ItemModule.GADGET_EX iter in pool  ){
 			
-			GameObject obj = ((GameObject) Instantiate( m_ListData )) as GameObject;
+			GameObject obj = (GameObject) Instantiate( m_ListData );
 			obj.SetActive(true);
 			GoodListData script = obj.GetComponent<GoodListData>();
 			
@@ -113,7 +113,7 @@ public class Panel_GoodList : MonoBehaviour {
 		// Empty cells fill the grid up to 6 so that a short list still fills the view.
 		for( int i = iCount ; i < 6 ; ++ i ){
 
-			GameObject obj = ((GameObject) Instantiate( m_ListData_Empty )) as GameObject;
+			GameObject obj = (GameObject) Instantiate( m_ListData_Empty );
 			obj.SetActive(true);
 
 			obj.transform.SetParent(grid.transform,false);

@@ -86,7 +86,7 @@ public class Panel_Items : MonoBehaviour {
 			}
 
 			foreach( System.Collections.Generic.KeyValuePair<int , ItemModule.GadgetData> iter in GlobalModuleBase<ItemModule>.Instance.m_GadgetPool ){
-				GameObject o = ((GameObject) Instantiate( m_ItemSlot )) as GameObject;
+				GameObject o = (GameObject) Instantiate( m_ItemSlot );
 				o.transform.SetParent( grid.transform , false );
 				o.gameObject.SetActive(true);
 				MenuItemSlotComconment comment = o.GetComponent<MenuItemSlotComconment>();
@@ -98,7 +98,7 @@ public class Panel_Items : MonoBehaviour {
 			// Filler starts from the child count, so with 4 owned gadgets 2 empty slots are added,
 			// and with 6 or more none are added.
 			for( int i = grid.transform.childCount ; i < 6 ; ++ i ){
-				GameObject o = ((GameObject) Instantiate( m_EmptySlot )) as GameObject;	
+				GameObject o = (GameObject) Instantiate( m_EmptySlot );	
 				o.transform.SetParent( grid.transform , false );
 				o.gameObject.SetActive(true);
 			}
@@ -106,7 +106,7 @@ public class Panel_Items : MonoBehaviour {
 			// The grid fills in pairs, so an odd total gets one more empty slot, for example 7
 			// becomes 8.
 			if( (grid.transform.childCount & 1) == 1){
-				GameObject o = ((GameObject) Instantiate( m_EmptySlot )) as GameObject;	
+				GameObject o = (GameObject) Instantiate( m_EmptySlot );	
 				o.transform.SetParent( grid.transform , false );
 				o.gameObject.SetActive(true);
 			}

@@ -109,7 +109,7 @@ public class Panel_PointExchange : MonoBehaviour {
 		UITool.DestroyChild(m_PointGrid.transform);
 
 		for( int i = 0 ; i < iCount ; ++ i ){
-			GameObject obj = ((GameObject) Instantiate( m_PointIcon.gameObject )) as GameObject;
+			GameObject obj = (GameObject) Instantiate( m_PointIcon.gameObject );
 			obj.transform.SetParent( m_PointGrid.transform , false );
 		}
 		m_PointGrid.Reposition();

@@ -34,7 +34,7 @@ public class Panel_ShowItem : MonoBehaviour
 			m_HungryDailog.SetActive(false);
 			// The constant is read as an int, so the bubble lifetime is in whole seconds; the
 			// serialized 3 is only the fallback.
-			m_HungryDailogMaxTime = (float)TorroRix.TorroRixTool.GetValueInt("GADGET_HUNGRY_DIALOG_TIME", (int)m_HungryDailogMaxTime);
+			m_HungryDailogMaxTime = TorroRix.TorroRixTool.GetValueInt("GADGET_HUNGRY_DIALOG_TIME", (int)m_HungryDailogMaxTime);
 		}
 	}
 	

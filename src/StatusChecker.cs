@@ -46,6 +46,6 @@ public struct StatusChecker
 
 	public bool CheckByBit( int index )
 	{
-		return Check( (uint)(1U << index) ) ;
+		return Check( 1U << index ) ;
 	}
 }

@@ -93,7 +93,7 @@ public class TextureString : MonoBehaviour
         {
             // Height becomes m_FondSize and width keeps the image's aspect. For example, size 16
             // with a 32x64 image gives scale 0.25, so the width is 8.
-            float s = (float)m_FondSize / (float)uitex.mainTexture.height;
+            float s = (float)m_FondSize / uitex.mainTexture.height;
             uitex.height = m_FondSize;
             uitex.width = (int)(s * uitex.mainTexture.width);
         }

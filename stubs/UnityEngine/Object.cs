@@ -70,7 +70,7 @@ namespace UnityEngine
             {
                 if (pair.Key is Component)
                 {
-                    CopyFields((Component)pair.Key, (Component)pair.Value, map);
+                    CopyFields(pair.Key, pair.Value, map);
                 }
             }
             Runtime.OnInstantiated(copy);
