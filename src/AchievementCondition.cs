@@ -206,8 +206,7 @@ public class AchievementCondition_Effort_OneDayQuest : AchievementCondition
     /// </summary>
     public override int GetCurProgress(AchievementConstData data, AchievementPlayerData player)
     {
-        int cur_progress = GlobalModuleBase<AchievementModule>.Instance.GetCounter(AchievementCounterType.Effort_OneDayQuest);
-        return cur_progress;
+        return GlobalModuleBase<AchievementModule>.Instance.GetCounter(AchievementCounterType.Effort_OneDayQuest);
     }
 }
 
@@ -222,8 +221,7 @@ public class AchievementCondition_Effort_Arrange : AchievementCondition
 
     public override int GetCurProgress(AchievementConstData data, AchievementPlayerData player)
     {
-        int cur_progress = GlobalModuleBase<AchievementModule>.Instance.GetCounter(AchievementCounterType.Effort_Arrange);
-        return cur_progress;
+        return GlobalModuleBase<AchievementModule>.Instance.GetCounter(AchievementCounterType.Effort_Arrange);
     }
 }
 
@@ -237,8 +235,7 @@ public class AchievementCondition_Effort_TouchSG : AchievementCondition
 
     public override int GetCurProgress(AchievementConstData data, AchievementPlayerData player)
     {
-        int cur_progress = GlobalModuleBase<AchievementModule>.Instance.GetCounter(AchievementCounterType.Effort_TouchSG);
-        return cur_progress;
+        return GlobalModuleBase<AchievementModule>.Instance.GetCounter(AchievementCounterType.Effort_TouchSG);
     }
 }
 
@@ -252,8 +249,7 @@ public class AchievementCondition_Effort_FeedGadget : AchievementCondition
 
     public override int GetCurProgress(AchievementConstData data, AchievementPlayerData player)
     {
-        int cur_progress = GlobalModuleBase<AchievementModule>.Instance.GetCounter(AchievementCounterType.Effort_FeedGadget);
-        return cur_progress;
+        return GlobalModuleBase<AchievementModule>.Instance.GetCounter(AchievementCounterType.Effort_FeedGadget);
     }
 }
 
@@ -268,8 +264,7 @@ public class AchievementCondition_Effort_PlayGadget : AchievementCondition
 
     public override int GetCurProgress(AchievementConstData data, AchievementPlayerData player)
     {
-        int cur_progress = GlobalModuleBase<AchievementModule>.Instance.GetCounter(AchievementCounterType.Effort_PlayGadget);
-        return cur_progress;
+        return GlobalModuleBase<AchievementModule>.Instance.GetCounter(AchievementCounterType.Effort_PlayGadget);
     }
 }
 

@@ -172,12 +172,7 @@ public class AchievementModule : GlobalModuleBase<AchievementModule>
         {
             return null;
         }
-        AchievementCondition condition = Activator.CreateInstance(type) as AchievementCondition;
-        if (condition == null)
-        {
-            return null;
-        }
-        return condition;
+        return Activator.CreateInstance(type) as AchievementCondition;
     }
 
     public override void End()

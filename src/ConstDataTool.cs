@@ -97,7 +97,6 @@ public static class ConstDataTool
 	public static System.Type GetExTypeAction( string name )
 	{
 		// Returns null when no type named "EX_" plus name is found in this assembly or mscorlib.
-		System.Type t = System.Type.GetType( "EX_"+name );
-		return t;
+		return System.Type.GetType( "EX_"+name );
 	}
 }

@@ -517,8 +517,7 @@ public class ItemModule : GlobalModuleBase<ItemModule>
                 continue;
             }
 
-            var data = CreateGadgetData(pair.Key, string.Empty);
-            m_GadgetPool[pair.Key] = data;
+            m_GadgetPool[pair.Key] = CreateGadgetData(pair.Key, string.Empty);
         }
 
         // Loads the placement panel only to record each slot's local position by name, then

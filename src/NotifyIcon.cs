@@ -64,9 +64,7 @@ public class NotifyIcon : MonoBehaviour
 				// Half the size difference puts the badge in the top-right corner; e.g. host
 				// 100x60 and badge 20x20 give an offset of (40, 20).
 				Vector2 v = (m_ParentSize - GetSize(prefab)) * 0.5f;
-				Vector3 tv = new Vector3(v.x, v.y);
-
-				prefab.transform.localPosition = tv;
+				prefab.transform.localPosition = new Vector3(v.x, v.y);
 				// Two and three above the host keep the sprite over the host and the number over
 				// the sprite.
 				m_Sprite.depth = m_ParentDepth + 2;

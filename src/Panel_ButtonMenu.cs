@@ -89,8 +89,7 @@ public class Panel_ButtonMenu : MonoBehaviour
         if (trans == null)
             return null;
 
-        UIToggle toggle = trans.GetComponentInChildren<UIToggle>();
-        return toggle;
+        return trans.GetComponentInChildren<UIToggle>();
     }
 
     void SetBtnCommand(string kName, UIToggle.Validate kEvent)

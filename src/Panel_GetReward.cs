@@ -63,7 +63,6 @@ public class Panel_GetReward : MonoBehaviour
 	{	
 		InitialRate();
 		m_Title.text = UITool.GetUIText(60006); 
-		TorroRix.MISSION mission = GlobalModuleBase<MissionModule>.Instance.GetCurMissionData();
 		EventDelegate.Set(m_OK.onClick,GetReward);
 		
 		m_SlotController = GetComponentsInChildren<SlotController>();

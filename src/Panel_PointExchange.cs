@@ -96,7 +96,6 @@ public class Panel_PointExchange : MonoBehaviour {
 	void UpdateSticker(){
 		int point = GlobalModuleBase<ItemModule>.Instance.m_SelectStickerID;
 
-		TorroRix.ITEM_DATA item = ConstDataManager.Instance.GetRow<TorroRix.ITEM_DATA> (point);
 		int iCount = GlobalModuleBase<ItemModule>.Instance.GetItemCount( point );
 		m_PointIcon.gameObject.SetActive(true);
 		m_PointIcon.SetItem( point );

@@ -172,13 +172,7 @@ public class Panel_SetTime : MonoBehaviour
 			return null;
 		}
 		
-		UILabel cLabel = cButton.GetComponentInChildren< UILabel >();
-		if(cLabel == null)
-		{
-			return null;
-		}
-
-		return cLabel;
+		return cButton.GetComponentInChildren< UILabel >();
 	}
 
 	private void SetBtnCommand( string kName , EventDelegate kEvent)

@@ -24,7 +24,6 @@ public class PointExchangeInfo : MonoBehaviour {
 	public void SetPointID(int id)
 	{
 		m_PointID = id;
-		int count = GlobalModuleBase<ItemModule>.Instance.GetItemCount(m_PointID);
 		m_BuyPointSet.Setup(1, m_PointID);
 		m_CurPointIcon2.SetItem(m_PointID);
 		m_SwitchButton.normalSprite = (m_PointID == 10001) ? "shop_typeswitch_2" : "shop_typeswitch_1";

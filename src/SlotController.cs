@@ -35,9 +35,6 @@ public class SlotController : MonoBehaviour
 		{
 			//item
 			UIWrapContent warp = GetComponentInChildren<UIWrapContent>();
-			// Falls back to 50 when no UIWrapContent is present; only used as a local default
-			// here.
-			float itemSize = (warp == null) ? 50.0f : warp.itemSize;
 
 			m_pSlotItem = new GameObject[m_ItemName.Length];
 			for(int i = 0; i < m_ItemName.Length; ++i)

@@ -39,8 +39,7 @@ public class TimeModule : GlobalModuleBase<TimeModule>
         {
             // PM adds 12 to the stored hour, so the defaults keep AM and store 24-hour values
             // directly, such as 18 for six in the evening.
-            int iReault = (m_eAMPM == AMPM.AM ? m_iHour : (m_iHour + 12));
-            return iReault;
+            return (m_eAMPM == AMPM.AM ? m_iHour : (m_iHour + 12));
         }
 
         public int GetMin()

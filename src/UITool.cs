@@ -60,9 +60,7 @@ public class UITool
         // Hooks every click sound in the new panel to the player's sound setting.
         InitialSound(obj);
 
-        UIPanel panel = obj.GetComponent<UIPanel>();
-
-        return panel;
+        return obj.GetComponent<UIPanel>();
     }
 
     // 初始化 Panel
@@ -220,8 +218,7 @@ public class UITool
             return string.Empty;
         }
 
-        string str = text.s_TEXT.Replace("$V01", v1);
-        return str;
+        return text.s_TEXT.Replace("$V01", v1);
     }
 
     public static string GetUIText(int id, string v1, string v2)
@@ -334,16 +331,12 @@ public class UITool
     {
         // A tick is 100 ns, so dividing by 10000 gives milliseconds. One second is 10,000,000
         // ticks, which gives 1000.
-        long dt = (DateTime.UtcNow.Ticks - m_UnitTimeBase.Ticks) / 10000;
-
-        return dt;
+        return (DateTime.UtcNow.Ticks - m_UnitTimeBase.Ticks) / 10000;
     }
 
     public static long DateTimeToUnitTimeMilli(DateTime time)
     {
-        long dt = (time.Ticks - m_UnitTimeBase.Ticks) / 10000;
-
-        return dt;
+        return (time.Ticks - m_UnitTimeBase.Ticks) / 10000;
     }
 
     public static DateTime UnixTimeMilliToDateTime(long unixtime)
@@ -365,6 +358,6 @@ public class UITool
 
         // A percent of 0 is never hit, and 100 or more always is. A value of 25 succeeds about one
         // time in four.
-        return (random < percent) ? true : false;
+        return random < percent;
     }
 }
