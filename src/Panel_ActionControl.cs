@@ -158,11 +158,11 @@ public class Panel_ActionControl : MonoBehaviour
 				// Each second, the digit shrinks from 1.5 to 1 and fades out. At 2.3 s out of 5,
 				// the label shows 3 at scale 1.15 and alpha 0.7.
 				int second = (int)m_fPrepareTime;
-				float scale = m_fPrepareTime - second;
+				float fraction = m_fPrepareTime - second;
 				m_PrepareTimeLabel.text = ((int)ms_fStaticPrepareTime - second).ToString();
-				float scl = scale * 1.5f + (1 - scale) * 1;
-				m_PrepareTimeLabel.transform.localScale = Vector3.one * scl;
-				m_PrepareTimeLabel.alpha = 1 - scale;
+				float scale = fraction * 1.5f + (1 - fraction) * 1;
+				m_PrepareTimeLabel.transform.localScale = Vector3.one * scale;
+				m_PrepareTimeLabel.alpha = 1 - fraction;
 				return;
 			}
 		}

@@ -34,11 +34,11 @@ public class Panel_FinishMission : MonoBehaviour {
                 if (_prefab == null)
                     return;
 
-                AnimateTexture _ad = UnityEngine.Object.Instantiate(_prefab) as AnimateTexture;
-                if (_ad == null)
+                AnimateTexture _animate = UnityEngine.Object.Instantiate(_prefab) as AnimateTexture;
+                if (_animate == null)
                     return;
 
-                _ad.transform.SetParent(m_AnimateRoot.transform, false);
+                _animate.transform.SetParent(m_AnimateRoot.transform, false);
 
                 TorroRix.CHR_TEXT _text = TorroRix.ConstDataManager.Instance.GetRow<TorroRix.CHR_TEXT>(_chr_act.n_REWARD_DIALOG_ID);
                 if (_text != null)
@@ -48,7 +48,7 @@ public class Panel_FinishMission : MonoBehaviour {
 
                 // The effect is parented to the animation instance, so it is only created when the
                 // animation exists.
-                m_FX = FXCoutroller.CreateFX("effect_sgflower", _ad.gameObject);
+                m_FX = FXCoutroller.CreateFX("effect_sgflower", _animate.gameObject);
             }
         }
     }
@@ -62,20 +62,20 @@ public class Panel_FinishMission : MonoBehaviour {
         UIPanel _panel = UITool.LoadPanel("Panel_RewardDetail");
         if (_panel != null)
         {
-            Panel_RewardDetail _pvp = _panel.GetComponent<Panel_RewardDetail>();
-            if (_pvp != null)
+            Panel_RewardDetail _rewardDetail = _panel.GetComponent<Panel_RewardDetail>();
+            if (_rewardDetail != null)
             {
                 // The exit callback moves to the reward panel, so it fires when that panel closes,
                 // not this one.
-                _pvp.m_OnExit = m_OnExit;
-                _pvp.SetType(Panel_RewardDetail._TYPE._MissionReward);
+                _rewardDetail.m_OnExit = m_OnExit;
+                _rewardDetail.SetType(Panel_RewardDetail._TYPE._MissionReward);
 
                 TorroRix.MISSION _data = GlobalModuleBase<MissionModule>.Instance.GetCurMissionData();
                 if (_data != null)
                 {
-                    _pvp.AddReward(ItemModule.RewardType._Morale, 0, _data.n_Reward_MP);
-                    _pvp.AddReward(ItemModule.RewardType._Money, 0, _data.n_Reward_Coin);
-                    _pvp.AddReward(ItemModule.RewardType._Gem, 0, _data.n_Reward_Diamond);
+                    _rewardDetail.AddReward(ItemModule.RewardType._Morale, 0, _data.n_Reward_MP);
+                    _rewardDetail.AddReward(ItemModule.RewardType._Money, 0, _data.n_Reward_Coin);
+                    _rewardDetail.AddReward(ItemModule.RewardType._Gem, 0, _data.n_Reward_Diamond);
                 }
             }
         }

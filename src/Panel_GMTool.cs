@@ -99,9 +99,8 @@ public class Panel_GMTool : MonoBehaviour
 		}
 		else if (string.Compare(sCode, "push", true) == 0)
 		{
-			int iDay = ms_Paser.GetInt(1);
-			// The push argument is a number of seconds from now, despite the variable name.
-			System.DateTime pTime = System.DateTime.Now.AddSeconds(iDay);
+			int iSecond = ms_Paser.GetInt(1);
+			System.DateTime pTime = System.DateTime.Now.AddSeconds(iSecond);
 			GlobalModuleBase<TimeModule>.Instance.Notification_Message("PushTest", pTime, false);
 		}
 		else if (string.Compare(sCode, "tutorial", true) == 0)

@@ -14,11 +14,11 @@ public class PlayerInfoObject : MonoBehaviour {
     void Update()
     {
 
-        DateTime a_StartTime;
+        DateTime a_AlarmTime;
         // When no alert time is returned, the countdown label keeps its previous text.
-        if(GlobalModuleBase<TimeModule>.Instance.GetNextAlernTimeFromTarget(DateTime.Now, out a_StartTime, true))
+        if(GlobalModuleBase<TimeModule>.Instance.GetNextAlernTimeFromTarget(DateTime.Now, out a_AlarmTime, true))
         {
-            TimeSpan a_dif = a_StartTime.Subtract(DateTime.Now);
+            TimeSpan a_dif = a_AlarmTime.Subtract(DateTime.Now);
             // Fractional seconds are truncated, so 3725.9 s shows as 01:02:05; hours are not
             // wrapped at 24.
             int a_TotalSec = (int)a_dif.TotalSeconds;

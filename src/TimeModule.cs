@@ -314,7 +314,7 @@ public class TimeModule : GlobalModuleBase<TimeModule>
 
         if (Panel_ActionControl.Instance != null) { return false; }
         if (Panel_CheckToAction.Instance != null) { return false; }
-        int iTargetSecond = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+        int iNowSecond = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
 
         DateTime ExeTime;
         if (!GetNextAlernTimeFromTarget(DateTime.Now, out ExeTime, true))
@@ -323,11 +323,11 @@ public class TimeModule : GlobalModuleBase<TimeModule>
         }
 
         DayOfWeek eDay = ExeTime.DayOfWeek;
-        int iCurSecond = (ExeTime.Hour * 3600 + ExeTime.Minute * 60 + ExeTime.Second);
+        int iAlarmSecond = (ExeTime.Hour * 3600 + ExeTime.Minute * 60 + ExeTime.Second);
 
         // Fires only for an alarm not later than now, while now is inside the wait window after
         // the alarm second.
-        if (ExeTime <= DateTime.Now && iTargetSecond >= iCurSecond && iTargetSecond < iCurSecond + Panel_CheckToAction.ms_WaitCheckTime)
+        if (ExeTime <= DateTime.Now && iNowSecond >= iAlarmSecond && iNowSecond < iAlarmSecond + Panel_CheckToAction.ms_WaitCheckTime)
         {
             MissionModule.Instance.FindRandomMission();
 
@@ -338,7 +338,7 @@ public class TimeModule : GlobalModuleBase<TimeModule>
                 if (kScript != null)
                 {
                     kScript.Week = eDay;
-                    kScript.m_iActionStartTime = iCurSecond;
+                    kScript.m_iActionStartTime = iAlarmSecond;
                 }
             }
 
@@ -572,19 +572,19 @@ public class TimeModule : GlobalModuleBase<TimeModule>
 
     public void Notification_Message(string message, int week, int hour, int min)
     {
-        int DDD = (int)DateTime.Now.DayOfWeek;
+        int iToday = (int)DateTime.Now.DayOfWeek;
         // Days until the target weekday, for example target Monday (1) from Friday (5) gives 1 - 5
         // + 7 = 3.
-        int AAA = week >= DDD ? week - DDD : week - DDD + 7;
+        int iDaysAhead = week >= iToday ? week - iToday : week - iToday + 7;
 
         int iYear = DateTime.Now.Year;
         int iMonth = DateTime.Now.Month;
         int iDay = DateTime.Now.Day;
 
         DateTime kTime = new DateTime(iYear, iMonth, iDay, hour, min, 0);
-        if (AAA > 0)
+        if (iDaysAhead > 0)
         {
-            Notification_Message(message, kTime.AddDays(AAA), true);
+            Notification_Message(message, kTime.AddDays(iDaysAhead), true);
         }
         else
         {
