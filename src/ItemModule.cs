@@ -542,18 +542,18 @@ public class ItemModule : GlobalModuleBase<ItemModule>
 
         // Runs the time spent away as a single update, capped at 604800 seconds (7 days), so dead
         // toys repair and fed living toys die offline.
-        System.TimeSpan disTime = System.DateTime.Now - GlobalModuleBase<TimeModule>.Instance.m_PreEndTime;
-        double forceSeconds = disTime.TotalSeconds;
+        System.TimeSpan awayTime = System.DateTime.Now - GlobalModuleBase<TimeModule>.Instance.m_PreEndTime;
+        double awaySeconds = awayTime.TotalSeconds;
         var limit = 604800;
-        if (forceSeconds > limit)
+        if (awaySeconds > limit)
         {
-            forceSeconds = limit;
+            awaySeconds = limit;
         }
 
         // Must come after the slot positions are loaded, because UpdateGadget skips toys whose
         // place is not a known slot.
-        UpdateGadget((float)forceSeconds);
-        Debug.Log("ForceUpdateGadget " + forceSeconds);
+        UpdateGadget((float)awaySeconds);
+        Debug.Log("ForceUpdateGadget " + awaySeconds);
 
         GlobalModuleBase<TimeModule>.Instance.InitialPenalty();
     }
@@ -673,10 +673,10 @@ public class ItemModule : GlobalModuleBase<ItemModule>
                 {
                     gd.m_TapCounter = m_kTextArray.GetInt(2, row);
                     gd.m_FeedValue = m_kTextArray.GetInt(3, row);
-                    string forceTime = m_kTextArray.GetString(4, row);
-                    if (forceTime.Length > 0)
+                    string timeText = m_kTextArray.GetString(4, row);
+                    if (timeText.Length > 0)
                     {
-                        float.TryParse(forceTime, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out gd.m_Time);
+                        float.TryParse(timeText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out gd.m_Time);
                     }
                 }
             }
@@ -882,13 +882,13 @@ public class ItemModule : GlobalModuleBase<ItemModule>
 
     public Vector3 GetPosBySlot(string kSlotTag)
     {
-        Vector3 forceVector = Vector3.zero;
-        if (!m_SlotPos.TryGetValue(kSlotTag, out forceVector))
+        Vector3 pos = Vector3.zero;
+        if (!m_SlotPos.TryGetValue(kSlotTag, out pos))
         {
             return Vector3.zero;
         }
 
-        return forceVector;
+        return pos;
     }
 
     /// <summary>
@@ -917,8 +917,8 @@ public class ItemModule : GlobalModuleBase<ItemModule>
 
     public GadgetData CreateGadgetData(int id, string place)
     {
-        GADGET_EX ggd = GlobalModuleBase<ItemModule>.Instance.GetConstGadget(id);
-        if (ggd == null)
+        GADGET_EX gadget = GlobalModuleBase<ItemModule>.Instance.GetConstGadget(id);
+        if (gadget == null)
         {
             return null;
         }
@@ -927,7 +927,7 @@ public class ItemModule : GlobalModuleBase<ItemModule>
                {
             m_ID = id,
             m_Place = place,
-            m_ConstEX = ggd,
+            m_ConstEX = gadget,
         };
     }
 
@@ -940,15 +940,15 @@ public class ItemModule : GlobalModuleBase<ItemModule>
             return null;
         }
 
-        GadgetData forceData = CreateGadgetData(id, place);
-        if (forceData == null)
+        GadgetData gd = CreateGadgetData(id, place);
+        if (gd == null)
         {
             return null;
         }
 
-        m_GadgetPool.Add(id, forceData);
+        m_GadgetPool.Add(id, gd);
 
-        return forceData;
+        return gd;
     }
 
     public void ResetGadget()
@@ -995,8 +995,8 @@ public class ItemModule : GlobalModuleBase<ItemModule>
         }
 
         // Ids not in the item table are never added.
-        var cnst = ms_ItemTable.GetRow<TorroRix.ITEM_DATA>(id);
-        if (cnst == null)
+        var constData = ms_ItemTable.GetRow<TorroRix.ITEM_DATA>(id);
+        if (constData == null)
         {
             return null;
         }
@@ -1004,7 +1004,7 @@ public class ItemModule : GlobalModuleBase<ItemModule>
         data = new ItemData();
         data.m_ID = id;
         data.m_Count = count;
-        data.m_ConstData = cnst;
+        data.m_ConstData = constData;
         m_ItemPool.Add(id, data);
 
         UpdatePlayerInfo();

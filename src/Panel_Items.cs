@@ -89,9 +89,9 @@ public class Panel_Items : MonoBehaviour {
 				GameObject o = (GameObject) Instantiate( m_ItemSlot );
 				o.transform.SetParent( grid.transform , false );
 				o.gameObject.SetActive(true);
-				MenuItemSlotComconment comment = o.GetComponent<MenuItemSlotComconment>();
-				if( comment != null ){
-					comment.SetItem( iter.Key );
+				MenuItemSlotComconment slot = o.GetComponent<MenuItemSlotComconment>();
+				if( slot != null ){
+					slot.SetItem( iter.Key );
 				}
 			}
 
@@ -134,9 +134,9 @@ public class Panel_Items : MonoBehaviour {
 		if( grid != null ){
 			
 			foreach( Transform t in grid.GetChildList() ){
-				MenuItemSlotComconment comment = t.GetComponent<MenuItemSlotComconment>();
-				if( comment != null ){
-					comment.UpdateUsed();
+				MenuItemSlotComconment slot = t.GetComponent<MenuItemSlotComconment>();
+				if( slot != null ){
+					slot.UpdateUsed();
 				}
 			}
 			

@@ -99,7 +99,7 @@ public class Panel_ShowItem : MonoBehaviour
 		Clear();
 		
 		// The constant is in minutes and converted to seconds: the fallback 60 gives 3600.
-		float zeroTime = TorroRix.TorroRixTool.GetValueInt("GADGET_HUNGRY_TIME", 60) * 60;
+		float hungryTime = TorroRix.TorroRixTool.GetValueInt("GADGET_HUNGRY_TIME", 60) * 60;
 		
 		foreach(var item in GlobalModuleBase<ItemModule>.Instance.m_GadgetPool)
 		{
@@ -143,9 +143,9 @@ public class Panel_ShowItem : MonoBehaviour
 				if(item.Value.IsDead())
 					continue;
 				
-				// A bubble is shown only when m_Time plus zeroTime is at least the death time in
+				// A bubble is shown only when m_Time plus hungryTime is at least the death time in
 				// seconds (n_Time_Dead times 60).
-				if(item.Value.m_Time + zeroTime < item.Value.m_ConstEX.m_Const.n_Time_Dead * 60)
+				if(item.Value.m_Time + hungryTime < item.Value.m_ConstEX.m_Const.n_Time_Dead * 60)
 					continue;
 				
 				float offset = 50;
