@@ -43,10 +43,10 @@ public class AchievementListData : MonoBehaviour {
 
         int cur = m_Const.GetCurProgress(null);
         int tot = m_Const.GetTotalProgress(null);
-        bool bFinA = GlobalModuleBase<AchievementModule>.Instance.CheckFinish(m_Const.m_Const.n_ID);
+        bool bFinish = GlobalModuleBase<AchievementModule>.Instance.CheckFinish(m_Const.m_Const.n_ID);
         // Finished entries show full progress even if the live count has dropped, and overshoot is
         // clamped to the total.
-        if (cur > tot || bFinA)
+        if (cur > tot || bFinish)
         {
             cur = tot;
         }
@@ -55,8 +55,8 @@ public class AchievementListData : MonoBehaviour {
         m_CurTotal.gameObject.SetActive(cur < tot);
         // The claim button shows only when progress is full and the reward has not yet been
         // claimed.
-        m_Button_GetReward.gameObject.SetActive((cur >= tot) && !bFinA);
-        m_GotReward.gameObject.SetActive(bFinA);
+        m_Button_GetReward.gameObject.SetActive((cur >= tot) && !bFinish);
+        m_GotReward.gameObject.SetActive(bFinish);
 
         if (m_Const.m_RewardData.m_Type == ItemModule.RewardType._Item)
         {

@@ -29,7 +29,7 @@ public class AchievementModule : GlobalModuleBase<AchievementModule>
     /// <summary>
     /// Caches the type lookup per condition name, including misses stored as null.
     /// </summary>
-    Dictionary<string, Type> ms_ConditionType = new Dictionary<string, Type>();
+    Dictionary<string, Type> m_ConditionType = new Dictionary<string, Type>();
 
     // 每日成就
     Dictionary<int, DailyAchievementConstData> m_DailyAchievementConstData = new Dictionary<int, DailyAchievementConstData>();
@@ -50,13 +50,13 @@ public class AchievementModule : GlobalModuleBase<AchievementModule>
         {
             foreach (var k in table.Rows)
             {
-                ACHIEVEMENT A_ACHIEVEMENT = k.Value as ACHIEVEMENT;
+                ACHIEVEMENT achievement = k.Value as ACHIEVEMENT;
 
-                if (A_ACHIEVEMENT == null)
+                if (achievement == null)
                 {
                     continue;
                 }
-                m_Paser.SetText(A_ACHIEVEMENT.s_EFFORT_TYPE);
+                m_Paser.SetText(achievement.s_EFFORT_TYPE);
                 // Column 0 holds the condition name; the remaining columns become m_Fields. For
                 // example, five columns give four fields.
                 int maxCol = m_Paser.GetMaxCol(0);
@@ -66,9 +66,9 @@ public class AchievementModule : GlobalModuleBase<AchievementModule>
                 }
                 AchievementConstData data = new AchievementConstData();
                 // Add throws on a duplicate ID in the table.
-                m_AchievementConstData.Add(A_ACHIEVEMENT.n_ID, data);
-                data.m_Const = A_ACHIEVEMENT;
-                data.m_ConstText = TorroRix.ConstDataManager.Instance.GetRow<TorroRix.ACHIEVEMENT_TEXT>(A_ACHIEVEMENT.n_ID);
+                m_AchievementConstData.Add(achievement.n_ID, data);
+                data.m_Const = achievement;
+                data.m_ConstText = TorroRix.ConstDataManager.Instance.GetRow<TorroRix.ACHIEVEMENT_TEXT>(achievement.n_ID);
                 data.m_Condition = CreateCondition(m_Paser.GetString(0));
                 if (maxCol > 1)
                 {
@@ -78,7 +78,7 @@ public class AchievementModule : GlobalModuleBase<AchievementModule>
                         data.m_Fields[i - 1] = m_Paser.GetInt(i);
                     }
                 }
-                data.m_RewardData.Parse(A_ACHIEVEMENT.s_ITEMTYPE);
+                data.m_RewardData.Parse(achievement.s_ITEMTYPE);
             }
         }
 
@@ -160,12 +160,12 @@ public class AchievementModule : GlobalModuleBase<AchievementModule>
     AchievementCondition CreateCondition(string name)
     {
         Type type;
-        if (!ms_ConditionType.TryGetValue(name, out type))
+        if (!m_ConditionType.TryGetValue(name, out type))
         {
             // Condition classes are found by the name prefix "AchievementCondition_" plus the
             // table text; an unknown name leaves the achievement without a condition.
             type = Type.GetType("AchievementCondition_" + name);
-            ms_ConditionType.Add(name, type);
+            m_ConditionType.Add(name, type);
         }
 
         if (type == null)

@@ -139,13 +139,13 @@ public class NotifyIcon : MonoBehaviour
 				m_CountFunction = GetAchievementCount;
 				break;
 			case _TYPE._DailyLog:
-				m_CountFunction = GetDailyLog;
+				m_CountFunction = GetDailyLogCount;
 				break;
 			case _TYPE._Shop:
-				m_CountFunction = GetShop;
+				m_CountFunction = GetShopCount;
 				break;
 			case _TYPE._Gadget:
-				m_CountFunction = GetGadget;
+				m_CountFunction = GetGadgetCount;
 				break;
 		}
 	}
@@ -223,7 +223,7 @@ public class NotifyIcon : MonoBehaviour
 		return iCount;
 	}
 
-	int GetDailyLog()
+	int GetDailyLogCount()
 	{
 		// Starts at three and subtracts one for each nonzero star, so with no data for today all
 		// three are counted.
@@ -241,7 +241,7 @@ public class NotifyIcon : MonoBehaviour
 		return iCount;
 	}
 
-	int GetShop()
+	int GetShopCount()
 	{
 		int iCount = 0;
 		ItemModule item = GlobalModuleBase<ItemModule>.Instance;
@@ -273,7 +273,7 @@ public class NotifyIcon : MonoBehaviour
 		return iCount;
 	}
 
-	int GetGadget()
+	int GetGadgetCount()
 	{
 		int iCount = 0;
 		ItemModule item = GlobalModuleBase<ItemModule>.Instance;

@@ -59,7 +59,7 @@ public class Panel_Gallery : MonoBehaviour
     [SerializeField]
     private UISprite m_LockSprite;
 
-    private int m_CurPage = 0;
+    private int m_PageMissionID = 0;
     private MissionLogData m_CurLog = null;
 
     private List<Pair<TorroRix.MISSION, MissionLogData>> m_LogPool = new List<Pair<TorroRix.MISSION, MissionLogData>>();
@@ -96,8 +96,8 @@ public class Panel_Gallery : MonoBehaviour
         });
 
         m_NEW.gameObject.SetActive(false);
-        // m_CurPage is still 0 here, so this shows the first entry of the sorted pool instead of
-        // stepping forward.
+        // m_PageMissionID is still 0 here, so this shows the first entry of the sorted pool instead
+        // of stepping forward.
         SetPage(true);
 
         EventDelegate.Set(m_ButtonR.onClick, delegate()
@@ -123,28 +123,28 @@ public class Panel_Gallery : MonoBehaviour
     /// </summary>
     int GetMissionStatus(Pair<TorroRix.MISSION, MissionLogData> pair)
     {
-        int _return = 0;
+        int _status = 0;
 
         if (pair.Second != null)
         {
             if (pair.Second.m_GalleryView > 0)
             {
-                _return = 1;
+                _status = 1;
             }
 
             // n_CD_Time is in minutes; a log played 10 minutes ago with n_CD_Time 30 still ranks
             // 2.
             if (pair.Second.m_GalleryTime.AddMinutes(pair.First.n_CD_Time) > System.DateTime.Now)
             {
-                _return = 2;
+                _status = 2;
             }
         }
         else
         {
-            _return = 3;
+            _status = 3;
         }
 
-        return _return;
+        return _status;
     }
 
     /// <summary>
@@ -164,7 +164,7 @@ public class Panel_Gallery : MonoBehaviour
         // cooling-down unlocked mission.
         if (m_WaitLabel2.gameObject.active && m_CurLog != null)
         {
-            TorroRix.MISSION _data = GlobalModuleBase<MissionModule>.Instance.GetMissionData(m_CurPage);
+            TorroRix.MISSION _data = GlobalModuleBase<MissionModule>.Instance.GetMissionData(m_PageMissionID);
             if (_data != null)
             {
                 System.DateTime _old = m_CurLog.m_GalleryTime;
@@ -190,7 +190,7 @@ public class Panel_Gallery : MonoBehaviour
     }
 
     /// <summary>
-    /// Pages step through the sorted pool by position; m_CurPage holds a mission ID, not an index.
+    /// Pages step through the sorted pool by position, not by m_PageMissionID.
     /// </summary>
     void SetPage(bool next)
     {
@@ -200,11 +200,11 @@ public class Panel_Gallery : MonoBehaviour
         int _mission_index = 0;
 
         // Finds the current mission's position; the step is clamped so it never leaves the pool.
-        if (m_CurPage > 0)
+        if (m_PageMissionID > 0)
         {
             foreach (var itr in m_LogPool)
             {
-                if (itr.First.n_ID == m_CurPage)
+                if (itr.First.n_ID == m_PageMissionID)
                     break;
 
                 _mission_index++;
@@ -224,8 +224,8 @@ public class Panel_Gallery : MonoBehaviour
         if (_pair == null)
             return;
 
-        m_CurPage = _pair.First.n_ID;
-        if (m_CurPage == 0)
+        m_PageMissionID = _pair.First.n_ID;
+        if (m_PageMissionID == 0)
             return;
 
         // Arrows hide at either end of the pool.
@@ -237,13 +237,13 @@ public class Panel_Gallery : MonoBehaviour
 
     void UpdatePage()
     {
-        TorroRix.MISSION mission = GlobalModuleBase<MissionModule>.Instance.GetMissionData(m_CurPage);
+        TorroRix.MISSION mission = GlobalModuleBase<MissionModule>.Instance.GetMissionData(m_PageMissionID);
         if (mission == null)
             return;
 
         // A missing log means the mission is still locked; the unlock handler below creates one.
         MissionLogData log = null;
-        GlobalModuleBase<MissionModule>.Instance.m_MissionLog.TryGetValue(m_CurPage, out log);
+        GlobalModuleBase<MissionModule>.Instance.m_MissionLog.TryGetValue(m_PageMissionID, out log);
         m_CurLog = log;
 
         m_NEW.gameObject.SetActive(log != null && log.m_GalleryView == 0);
@@ -416,12 +416,12 @@ public class Panel_Gallery : MonoBehaviour
 
                     ItemModule.GADGET_EX _gadget = GlobalModuleBase<ItemModule>.Instance.GetConstGadget(itr);
 
-                    ItemIconComponent m_Icon = _gadget_gb.GetComponent<ItemIconComponent>();
-                    if (m_Icon != null)
+                    ItemIconComponent _icon = _gadget_gb.GetComponent<ItemIconComponent>();
+                    if (_icon != null)
                     {
                         // State 2 marks a condition gadget the player already has alive, 0
                         // otherwise.
-                        m_Icon.SetGarget(itr, _gadget != null && _gadget.IsLife() ? 2 : 0);
+                        _icon.SetGarget(itr, _gadget != null && _gadget.IsLife() ? 2 : 0);
                     }
                 }
 
@@ -457,8 +457,8 @@ public class Panel_Gallery : MonoBehaviour
         // Iterates backwards so destroying children doesn't shift the indices still to be visited.
         for (int i = m_ActionModelRoot.transform.childCount - 1; i >= 0; i--)
         {
-            Transform type = m_ActionModelRoot.transform.GetChild(i);
-            NGUITools.Destroy(type.gameObject);
+            Transform child = m_ActionModelRoot.transform.GetChild(i);
+            NGUITools.Destroy(child.gameObject);
         }
 
         Panel_ActionControl.LoadAnimator(name, m_ActionModelRoot);
