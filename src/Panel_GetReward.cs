@@ -36,7 +36,7 @@ public class Panel_GetReward : MonoBehaviour
 	/// Relative weights rolled in ComputResult. The defaults sum to 100. InitialRate overrides them
 	/// by index, so the entry order must stay Nothing, Heart, Money, Gem, Gift.
 	/// </summary>
-	private static Pair<Result,float>[] m_Rate_Array = new Pair<Result,float>[]
+	private static Pair<Result,float>[] ms_Rate_Array = new Pair<Result,float>[]
 	{
 		new Pair<Result,float>(Result._Nothing,30.0f), 
 		new Pair<Result,float>(Result._Heart,30.0f), 
@@ -162,11 +162,11 @@ public class Panel_GetReward : MonoBehaviour
 		if(ms_bInitialRate) 
 			return;
 		
-		m_Rate_Array[0].Second = TorroRixTool.GetValueFloat("SLOTS_EMPTY_RATIO",m_Rate_Array[0].Second);
-		m_Rate_Array[1].Second = TorroRixTool.GetValueFloat("SLOTS_MP_RATIO",m_Rate_Array[1].Second);
-		m_Rate_Array[2].Second = TorroRixTool.GetValueFloat("SLOTS_COIN_RATIO",m_Rate_Array[2].Second);
-		m_Rate_Array[3].Second = TorroRixTool.GetValueFloat("SLOTS_DIAMOND_RATIO",m_Rate_Array[3].Second);
-		m_Rate_Array[4].Second = TorroRixTool.GetValueFloat("SLOTS_GIFT_RATIO",m_Rate_Array[4].Second);
+		ms_Rate_Array[0].Second = TorroRixTool.GetValueFloat("SLOTS_EMPTY_RATIO",ms_Rate_Array[0].Second);
+		ms_Rate_Array[1].Second = TorroRixTool.GetValueFloat("SLOTS_MP_RATIO",ms_Rate_Array[1].Second);
+		ms_Rate_Array[2].Second = TorroRixTool.GetValueFloat("SLOTS_COIN_RATIO",ms_Rate_Array[2].Second);
+		ms_Rate_Array[3].Second = TorroRixTool.GetValueFloat("SLOTS_DIAMOND_RATIO",ms_Rate_Array[3].Second);
+		ms_Rate_Array[4].Second = TorroRixTool.GetValueFloat("SLOTS_GIFT_RATIO",ms_Rate_Array[4].Second);
 		ms_bInitialRate = true;
 	}
 
@@ -318,22 +318,22 @@ public class Panel_GetReward : MonoBehaviour
 				{
 					if(CheckFXEnd())
 					{
-						GameObject obj = Resources.Load<GameObject>("Data/FX/UI_Prefab/effect_slotgifthalo");
-						if(null != obj)
+						GameObject haloPrefab = Resources.Load<GameObject>("Data/FX/UI_Prefab/effect_slotgifthalo");
+						if(null != haloPrefab)
 						{
-							GameObject buttonTween = Instantiate(obj) as GameObject;
-							UITexture[] haloComponent = buttonTween.GetComponentsInChildren<UITexture>(true);
-							UITexture fromTexture = m_GiftIcon.GetComponent<UITexture>();
-							if(null != haloComponent && null != fromTexture)
+							GameObject halo = Instantiate(haloPrefab) as GameObject;
+							UITexture[] haloTextures = halo.GetComponentsInChildren<UITexture>(true);
+							UITexture giftTexture = m_GiftIcon.GetComponent<UITexture>();
+							if(null != haloTextures && null != giftTexture)
 							{
-								foreach(UITexture tex in haloComponent)
+								foreach(UITexture tex in haloTextures)
 								{
 									// Puts the halo one depth below the gift icon so it draws
 									// behind it.
-									tex.depth = fromTexture.depth - 1;
+									tex.depth = giftTexture.depth - 1;
 								}
 							}
-							buttonTween.transform.SetParent(m_GiftItemPanel.transform,false);
+							halo.transform.SetParent(m_GiftItemPanel.transform,false);
 						}
 
 						m_BoxFX = FXCoutroller.CreateFX("effect_slotopengiftb");
@@ -455,7 +455,7 @@ public class Panel_GetReward : MonoBehaviour
 		if(Result._Nothing == m_Result)
 		{
 			float range = 0.0f;
-			foreach(Pair<Result,float> p in m_Rate_Array)
+			foreach(Pair<Result,float> p in ms_Rate_Array)
 			{
 				range += p.Second;
 			}
@@ -463,7 +463,7 @@ public class Panel_GetReward : MonoBehaviour
 			// lands within 60, so the result is Heart.
 			float randNum = UnityEngine.Random.Range(0.0f,range);
 			float temp = 0.0f;
-			foreach(Pair<Result,float> p in m_Rate_Array)
+			foreach(Pair<Result,float> p in ms_Rate_Array)
 			{
 				temp += p.Second;
 				if(randNum <= temp)
@@ -490,7 +490,7 @@ public class Panel_GetReward : MonoBehaviour
 			{
 				// The sixth gift is a gadget. Once it is owned, its id becomes 0 and the entry is
 				// skipped in both loops.
-				bool bGetWeapon = (null != GlobalModuleBase<ItemModule>.Instance.GetGadget(slots_gift.n_GIFT_6));
+				bool bGadgetOwned = (null != GlobalModuleBase<ItemModule>.Instance.GetGadget(slots_gift.n_GIFT_6));
 				Pair<int,int>[] pair = new Pair<int, int>[]
 				{
 					new Pair<int,int>(slots_gift.n_GIFT_1,slots_gift.n_CHANCE_1),
@@ -498,7 +498,7 @@ public class Panel_GetReward : MonoBehaviour
 					new Pair<int,int>(slots_gift.n_GIFT_3,slots_gift.n_CHANCE_3),
 					new Pair<int,int>(slots_gift.n_GIFT_4,slots_gift.n_CHANCE_4),
 					new Pair<int,int>(slots_gift.n_GIFT_5,slots_gift.n_CHANCE_5),
-					new Pair<int,int>(bGetWeapon ? 0 : slots_gift.n_GIFT_6,slots_gift.n_CHANCE_6)
+					new Pair<int,int>(bGadgetOwned ? 0 : slots_gift.n_GIFT_6,slots_gift.n_CHANCE_6)
 				};
 				int temp = 0;
 				foreach(Pair<int,int> p in pair)
@@ -506,7 +506,7 @@ public class Panel_GetReward : MonoBehaviour
 					if(0 == p.First) continue;
 					temp += p.Second;
 				}
-				int iWeaponPill = UnityEngine.Random.Range(0,temp);
+				int iGiftRoll = UnityEngine.Random.Range(0,temp);
 				
 				temp = 0;
 				for(int i=0;i<6;++i)
@@ -514,7 +514,7 @@ public class Panel_GetReward : MonoBehaviour
 					if(0 == pair[i].First) continue;
 					// If the roll passes the earlier entries, the i==5 test gives the last entry.
 					// If that entry was skipped, no id is set and the result drops to Nothing.
-					if(iWeaponPill < temp + pair[i].Second || i==5)
+					if(iGiftRoll < temp + pair[i].Second || i==5)
 					{
 						m_RewardData.m_Type = i<5 ? ItemModule.RewardType._Item : ItemModule.RewardType._Gadget;
 						m_RewardData.m_ID = pair[i].First;
@@ -570,7 +570,7 @@ public class Panel_GetReward : MonoBehaviour
 		else
 		{	
 			//Random index slot machine icon
-			int length = m_Rate_Array.Length - 1;
+			int length = ms_Rate_Array.Length - 1;
 			for(int i=0;i<m_ResultNum.Length;++i)
 			{
 				if(i<m_ResultNum.Length-1)

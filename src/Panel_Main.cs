@@ -270,8 +270,8 @@ public class Panel_Main : MonoBehaviour
 	void SetAction()
 	{
         m_TaskController.Clear();
-		AnimateTextureTask_Action idol = new AnimateTextureTask_Action(this.transform);
-		m_TaskController.AddTask(idol);
+		AnimateTextureTask_Action action = new AnimateTextureTask_Action(this.transform);
+		m_TaskController.AddTask(action);
 		m_TouchActionButton.gameObject.SetActive(false);
 		// Every touch of the character counts toward the touch achievement.
 		GlobalModuleBase<AchievementModule>.Instance.AddCounter(AchievementCounterType.Effort_TouchSG, 1);

@@ -145,11 +145,11 @@ public class Panel_PointExchange : MonoBehaviour {
 
 		m_GadgetIcon.SetGarget( gadget.n_ID , m_Level );
 
-		TorroRix.GADGET_TEXT gadgetData = ConstDataManager.Instance.GetRow<TorroRix.GADGET_TEXT> (gadget.n_ID);
+		TorroRix.GADGET_TEXT gadgetText = ConstDataManager.Instance.GetRow<TorroRix.GADGET_TEXT> (gadget.n_ID);
 		m_MoneyLabel.text = UITool.GetUIText((int)ItemModule.EUIString.NEED_MONEY , gadget.n_Sticker_Coin.ToString() );
-		if( gadgetData != null ){
-			m_NameLabel.text = gadgetData.s_Name;
-			m_BriefLabel.text = gadgetData.s_Description;
+		if( gadgetText != null ){
+			m_NameLabel.text = gadgetText.s_Name;
+			m_BriefLabel.text = gadgetText.s_Description;
 		}
 
 

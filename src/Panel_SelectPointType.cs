@@ -42,9 +42,9 @@ public class Panel_SelectPointType : MonoBehaviour {
 		int counterA = 0;
 		int counterB = 0;
 
-		int A = GlobalModuleBase<ItemModule>.Instance.GetItemCount( 10001 );
-		int B = GlobalModuleBase<ItemModule>.Instance.GetItemCount( 10002 );
-		int C = GlobalModuleBase<ItemModule>.Instance.Money;
+		int stickerCountA = GlobalModuleBase<ItemModule>.Instance.GetItemCount( 10001 );
+		int stickerCountB = GlobalModuleBase<ItemModule>.Instance.GetItemCount( 10002 );
+		int money = GlobalModuleBase<ItemModule>.Instance.Money;
 		foreach( System.Collections.Generic.KeyValuePair<int , ItemModule.GADGET_EX> e in GlobalModuleBase<ItemModule>.Instance.m_GadgetConstPool ){
 
 
@@ -57,14 +57,14 @@ public class Panel_SelectPointType : MonoBehaviour {
 				continue;
 			}
 
-			if( C < e.Value.m_Const.n_Sticker_Coin ){
+			if( money < e.Value.m_Const.n_Sticker_Coin ){
 				continue;
 			}
 
-			if( e.Value.m_Const.n_Sticker == 10001 && A >= 8 ){
+			if( e.Value.m_Const.n_Sticker == 10001 && stickerCountA >= 8 ){
 				counterA ++;
 			}
-			else if( e.Value.m_Const.n_Sticker == 10002 && B >= 8 ){
+			else if( e.Value.m_Const.n_Sticker == 10002 && stickerCountB >= 8 ){
 				counterB ++;
 			}
 		}
