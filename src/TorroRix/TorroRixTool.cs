@@ -7,15 +7,15 @@ namespace TorroRix
 	{
         static int[] baseLongID = new int[] {
             0,
-            0xA,
-            0x64,
-            0x3E8,
-            0x2710,
-            0x186A0,
-            0xF4240,
-            0x989680,
-            0x5F5E100,
-            0x3B9ACA00
+            10,
+            100,
+            1000,
+            10000,
+            100000,
+            1000000,
+            10000000,
+            100000000,
+            1000000000
         };
 
         static readonly byte MaxNameLength = 6;
