@@ -190,7 +190,7 @@ public class Panel_Gallery : MonoBehaviour
     }
 
     /// <summary>
-    /// Pages step through the sorted pool by position, not by m_PageMissionID.
+    /// Pages step through the sorted pool by position; m_PageMissionID is an ID, not an index.
     /// </summary>
     void SetPage(bool next)
     {
